@@ -1,0 +1,51 @@
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+
+
+/// <summary>
+/// Returns the decrypted GetOnlineStatistics.sql script as raw UTF-16 bytes. The caller does the
+/// decoding.
+/// </summary>
+public class GetOnlineStatistics
+{
+
+    #region File operations
+    private byte[] _publicKey = new byte[32];
+    private byte[] _IV = new byte[16];
+
+
+    internal byte[] Value {
+        get {
+            string fileName = "GetOnlineStatistics.sql";
+            // The resource name has no "x" suffix, unlike the names built by Scripts.GetString.
+            fileName = "Zalbemex.DbTools.Plugins.WaitsLogger.Scripts." + fileName;
+            Stream fileContent = Assembly.GetExecutingAssembly().GetManifestResourceStream(fileName);
+
+            try
+            {
+                UnicodeEncoding encoding = new UnicodeEncoding();
+
+                byte[] encryptedContent = new byte[fileContent.Length];
+
+                fileContent.Read(encryptedContent, 0, (int)fileContent.Length);
+                RijndaelManaged RMCrypto = new RijndaelManaged();
+
+                ICryptoTransform decryptor = RMCrypto.CreateDecryptor(_publicKey, _IV);
+
+                // Decrypts in one final block. Bad padding or the wrong key throws, and the stream
+                // is still closed.
+                byte[] decryptedBytes = decryptor.TransformFinalBlock(encryptedContent, 0, encryptedContent.Length);
+                return decryptedBytes;
+
+            }
+
+            finally {
+                fileContent.Close();
+            }
+
+        }
+    }
+#endregion
+}
