@@ -15,6 +15,8 @@ namespace Zalbemex.DbTools.Plugin.Framework
         /// Under [Flags], DataAnalysis 3 equals ServerAnalysis | DatabaseAnalysis (1 | 2).
         /// </summary>
         DataAnalysis=3,
-        ModalWindow=4
+        ModalWindow=4,
+        Server=8,
+        Auditor=16
     }
 }

@@ -2,6 +2,16 @@ using System.Collections.Generic;
 
 namespace Zalbemex.DbTools.Common
 {
+	/// <summary>
+	/// Kind of server a connection points at. SQL_Server and MsSqlServer name the same kind.
+	/// </summary>
+	public enum ServerType
+	{
+		MsSqlServer = 0,
+		SQL_Server = MsSqlServer,
+		AnalysisServices = 1
+	}
+
 	public class ServerTypeNames
 	{
 		public ServerTypeNames()

@@ -8,6 +8,7 @@ namespace Zalbemex.TraceAnalyzer.Controller
     /// <summary>
     /// Flag values, so kinds can be combined bitwise.
     /// </summary>
+    [Flags]
     public enum ControllingKind
     {
         Unknown = 0x000,

@@ -62,6 +62,8 @@ namespace Zalbemex.TraceAnalyzer.Controller
         /// </summary>
         public static TAController GetControllerRemoteInstance(int port, int timeout)
         {
+            if (ChannelServices.GetChannel("tcp") == null)
+                ChannelServices.RegisterChannel(new System.Runtime.Remoting.Channels.Tcp.TcpClientChannel(), false);
             string path = "tcp://localhost:{0}/TAController.rem";
             path = string.Format(path, port);
             // Activator.GetObject makes a proxy without contacting the server, so only the first

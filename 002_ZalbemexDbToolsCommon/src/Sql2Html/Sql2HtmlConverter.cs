@@ -748,7 +748,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 			{
 				// Cut from the current text, so the name keeps its original case.
 				string procText = code.Substring(procFinds[i][0], procFinds[i][1]-procFinds[i][0]);
-				string builded = string.Format("procedure",procText);
+				string builded = string.Format("procedure {0}",procText);
 				
 				// Formatting for procs
 				string begintagString = "<a style=\"color: "+htmlObjectLinkColour+"\" title=\""+builded+"\" href=\"dtf://" + procText + "/" + EncodeHtmlText(codeFragmentParam) + "\">";
