@@ -65,6 +65,7 @@ namespace Zalbemex.DbTools.Controls
       if (this.Visible && panelContainer.Controls.Count > 0)
       {
         Point mousePos = Control.MousePosition;
+        if (WinFormsServices.MainForm == null) WinFormsServices.MainForm = this.FindForm();
         if (!this.RectangleToScreen(this.ClientRectangle).Contains(mousePos))
         {
           Control c = WinFormsServices.GetControlAt(mousePos);

@@ -106,7 +106,6 @@ namespace Zalbemex.DbTools.Controls
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(228, 366);
             this.panel1.TabIndex = 5;
-            this.panel1.ParentChanged += new System.EventHandler(this.panel1_ParentChanged);
             // 
             // ToolWindowContainerCtrl
             // 
@@ -117,6 +116,7 @@ namespace Zalbemex.DbTools.Controls
             this.Controls.Add(this.panel2);
             this.Name = "ToolWindowContainerCtrl";
             this.Size = new System.Drawing.Size(230, 386);
+            this.ParentChanged += new System.EventHandler(this.panel1_ParentChanged);
             this.toolStrip2.ResumeLayout(false);
             this.toolStrip2.PerformLayout();
             this.panel2.ResumeLayout(false);

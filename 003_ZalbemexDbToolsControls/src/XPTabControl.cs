@@ -490,7 +490,7 @@ namespace Zalbemex.DbTools.Controls
                 int fa = 0;
                 while (right > this.Width - toolBar1.Width + fa && firstIndex < TabPages.Count - 1)
                 {
-                    fa += first.Width - DistBetweenMovablePages;
+                    fa += first.Width + DistBetweenMovablePages;
                     firstIndex++;
                     first = this.TabPages[firstIndex];
                 }

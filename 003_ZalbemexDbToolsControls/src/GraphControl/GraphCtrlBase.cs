@@ -23,6 +23,12 @@ namespace Zalbemex.DbTools.Controls.GraphControl
         /// recompute the scroll bars halfway through the move.
         /// </summary>
         bool _lockRefreshScroll = false;
+        /// <summary>
+        /// The scroll bars' values the nodes were last moved to. ScrollEventArgs.OldValue cannot
+        /// stand for them: Mono's scroll bar leaves it at -1.
+        /// </summary>
+        int _lastHScrollValue = 0;
+        int _lastVScrollValue = 0;
 
         public GraphCtrlBase()
         {
@@ -258,6 +264,7 @@ namespace Zalbemex.DbTools.Controls.GraphControl
                 this.hScrollBar1.Value = 0;
                 this.hScrollBar1.Maximum = 0;
             }
+            _lastHScrollValue = this.hScrollBar1.Value;
 
             if (totalRc.Height > this.panelDraw.Height)
             {
@@ -270,6 +277,7 @@ namespace Zalbemex.DbTools.Controls.GraphControl
                 this.vScrollBar1.Value = 0;
                 this.vScrollBar1.Maximum = 0;
             }
+            _lastVScrollValue = this.vScrollBar1.Value;
         }
 
         private void hScrollBar1_Scroll(object sender, ScrollEventArgs e)
@@ -277,9 +285,10 @@ namespace Zalbemex.DbTools.Controls.GraphControl
             this._lockRefreshScroll = true;
             try
             {
-                // Moving the bar right (NewValue above OldValue) shifts every node left by 5
-                // pixels per unit.
-                int xoffset = (e.OldValue - e.NewValue) * SCROLL_COEFF_X;
+                // Moving the bar right (NewValue above the last value) shifts every node left by
+                // 5 pixels per unit.
+                int xoffset = (_lastHScrollValue - e.NewValue) * SCROLL_COEFF_X;
+                _lastHScrollValue = e.NewValue;
                 foreach (Control ctrl in this.panelDraw.Controls)
                 {
                     GraphNodeCtrlBase nodeCtrl = ctrl as GraphNodeCtrlBase;
@@ -308,7 +317,8 @@ namespace Zalbemex.DbTools.Controls.GraphControl
             this._lockRefreshScroll = true;
             try
             {
-                int yoffset = (e.OldValue - e.NewValue) * SCROLL_COEFF_Y;
+                int yoffset = (_lastVScrollValue - e.NewValue) * SCROLL_COEFF_Y;
+                _lastVScrollValue = e.NewValue;
                 foreach (Control ctrl in this.panelDraw.Controls)
                 {
                     GraphNodeCtrlBase nodeCtrl = ctrl as GraphNodeCtrlBase;

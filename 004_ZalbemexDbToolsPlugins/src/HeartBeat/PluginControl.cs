@@ -739,7 +739,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         {
             get
             {
-                OnlineStatControl ss = splitContainer1.Panel2.Controls[0] as OnlineStatControl;
+                OnlineStatControl ss = roundedContainerCtrl1.Controls[0] as OnlineStatControl;
                 return ss;
             }            
         }

@@ -40,9 +40,8 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
             string s = _reader.ReadLine().Trim();
             //Set the schema for reading values by DB functions (schema is similar to DataReader.GetSchemaTable() result
             StringBuilder sb = new StringBuilder();
-            // Split is on plain commas, so a quoted header or value that contains a comma would
-            // shift every later column.
-            foreach (string c in s.Split(','))
+            // Commas inside quotes (decimal commas of PerfMon logs) do not split.
+            foreach (string c in SplitLine(s))
             {
                 _schemaTable.Rows.Add(new object[] { c.Trim().Trim('"') });
             }
@@ -57,7 +56,7 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
             if (string.IsNullOrEmpty(_currentLine)) return false;
 
             _currentLineValues.Clear();
-            foreach (string c in _currentLine.Split(','))
+            foreach (string c in SplitLine(_currentLine))
             {
                 _currentLineValues.Add(c.Trim().Trim('"').Trim());
             }
@@ -69,6 +68,28 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
             return true;
             
         }
+        /// <summary>
+        /// Splits a line on the commas that are not inside double quotes.
+        /// </summary>
+        private static List<string> SplitLine(string line)
+        {
+            List<string> result = new List<string>();
+            bool inQuotes = false;
+            int start = 0;
+            for (int i = 0; i < line.Length; i++)
+            {
+                if (line[i] == '"')
+                    inQuotes = !inQuotes;
+                else if (line[i] == ',' && !inQuotes)
+                {
+                    result.Add(line.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            result.Add(line.Substring(start));
+            return result;
+        }
+
         public string GetString(int index)
         {
             return _currentLineValues[index];

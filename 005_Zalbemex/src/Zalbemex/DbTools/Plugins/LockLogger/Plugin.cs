@@ -15,7 +15,6 @@ using Zalbemex.DbTools.Common;
 using Zalbemex.DbTools.Common.Forms;
 using Zalbemex.DbTools.Common.Graph;
 using Zalbemex.DbTools.Plugin.Framework;
-using Zalbemex.DbTools.Plugin.SqlClientTools;
 using Zalbemex.DbTools.Plugins.LockLogger.Controls;
 using Zalbemex.DbTools.Plugins.LockLogger.Controls.DeadlockGraphControls;
 using Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder;
@@ -228,6 +227,13 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
         public override bool Activated()
         {  
                 CheckLicense();
+
+                // A data file has no server to ask: it always shows its chart.
+                if (IsDataXML)
+                {
+                    PluginControlInstance.SelectedPage = PluginPage.Chart;
+                    return true;
+                }
 
                 if (IsPluginInstalled())
                 {
@@ -1462,9 +1468,9 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
         {
             int width = 300;
             int height = 300;
-            // Uses the chart panel size when it is available. Otherwise positions are based on
-            // 300x300.
-            if (_instance.SelectedPage == PluginPage.Chart)
+            // Uses the chart panel size when it is available. Otherwise (also without a
+            // PluginControl) positions are based on 300x300.
+            if (_instance != null && _instance.SelectedPage == PluginPage.Chart)
             {
                 try
                 {
@@ -2367,7 +2373,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
         {
             // The min/max scan of the file runs once, and the sentinel values mark that it has not
             // run yet. If the file has no Lock or Deadlock entries it is scanned again on every
-            // call.
+            // call. Like the SQL range, a found range is widened by one minute on each side, so
+            // readers that filter [min, max) keep the newest record.
             if (_xmlCacheMaxDT == DateTime.MinValue && _xmlCacheMinDT == DateTime.MaxValue)
             {
                 using (XmlReader reader = XmlReader.Create(FileName))
@@ -2385,7 +2392,12 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         }
                         while (reader.ReadToFollowing("Lock"));
                     }
+                }
 
+                // The lock scan reads to the end of the file, so deadlocks are read with a reader
+                // of their own.
+                using (XmlReader reader = XmlReader.Create(FileName))
+                {
                     if (reader.ReadToFollowing("Deadlock"))
                     {
                         do
@@ -2400,6 +2412,12 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         }
                         while (reader.ReadToFollowing("Deadlock"));
                     }
+                }
+
+                if (_xmlCacheMinDT <= _xmlCacheMaxDT)
+                {
+                    _xmlCacheMinDT = _xmlCacheMinDT.AddMinutes(-1);
+                    _xmlCacheMaxDT = _xmlCacheMaxDT.AddMinutes(1);
                 }
             }
 
@@ -2474,16 +2492,21 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         sum++;
                     }
                     while (reader.ReadToFollowing("Lock"));
-                    // The last partial count is written to the final slot. This assumes the loop
-                    // never went past that slot.
-                    arr[numberOfDiscreteIntervals - 1] = sum;
+                    // The last partial count belongs to the bucket the scan stopped in.
+                    arr[index] = sum;
                 }
+            }
 
-                // Deadlocks are counted again from the first bucket and added to the lock counts,
-                // so each bucket holds locks plus deadlocks.
-                time = dtMin;
-                sum = 0;
-                index = 0;
+            // Deadlocks are counted again from the first bucket and added to the lock counts,
+            // so each bucket holds locks plus deadlocks. The lock scan read to the end of the
+            // file, so they are read with a reader of their own.
+            time = dtMin;
+            sum = 0;
+            index = 0;
+            using (XmlReader reader = XmlReader.Create(FileName))
+            {
+                DateTime date;
+
                 if (reader.ReadToFollowing("Deadlock"))
                 {
                     do
@@ -2505,7 +2528,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         sum++;
                     }
                     while (reader.ReadToFollowing("Deadlock"));
-                    arr[numberOfDiscreteIntervals - 1] = (int)arr[numberOfDiscreteIntervals - 1] + sum;
+                    arr[index] = (int)arr[index] + sum;
                 }
             }
 

@@ -146,6 +146,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
         public override bool Activated()
         {
             CheckLicense();
+            // A file has no server to check; LoadFile has already shown the charts.
+            if (IsDataXML)
+                return true;
 
             if (IsPluginInstalled())
             {
@@ -168,7 +171,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                     {
                         // upgrade server components automatically
                         if(UpgradeServerComponents(dbServerVersion, pluginVersion))
-                            MessageBox.Show(Strings.Message_ServerComponenWasUpgraded, base.PluginFactory.PluginName);
+                            MessageBox.Show(string.Format(Strings.Message_ServerComponenWasUpgraded, Connection.ServerName, base.PluginFactory.PluginName), base.PluginFactory.PluginName);
                             
                     }
                 }
@@ -552,7 +555,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
 
                 // 2. Check Dir
                 string directory = Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
-                directory = directory + @"\CustomCounters\AutoInstall\";
+                directory = Path.Combine(Path.Combine(directory, "CustomCounters"), "AutoInstall");
                 if (!Directory.Exists(directory))
                     return;
 
@@ -601,9 +604,22 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             }
             Exceptions.Clear();            
 
+            _threadDeinstallation = new Thread(delegate(object arg)
+            {
+                try
+                {
+                    Deinstall();
+                }
+                catch (Exception e)
+                {
+                    Exceptions.Add(e);
+                }
+                finally
+                {
+                    ApplicationServices.ProgressForm.CloseProgressForm(DialogResult.OK);
+                }
+            });
             ApplicationServices.ProgressForm.ShowProgressForm("Server Activity Statistics deinstallation", _threadDeinstallation, null);
-
-            Deinstall();
 
             PluginControlInstance.OnPluginStateChanged();
 
@@ -1366,12 +1382,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                             Data.CustomCounter counter = result.Counters[counterID];
                             string valString = reader.ReadElementContentAsString("Value", "");
                             if (counter.Type != 'R')                            
-                                row[counterID.ToString()] = Double.Parse(valString);
+                                row[counterID.ToString()] = Double.Parse(valString, CultureInfo.InvariantCulture);
                             else
                             {
-                                row[counterID.ToString() + "_1"] = Double.Parse(valString);
+                                row[counterID.ToString() + "_1"] = Double.Parse(valString, CultureInfo.InvariantCulture);
                                 valString = reader.ReadElementContentAsString("Value2", "");
-                                row[counterID.ToString() + "_2"] = Double.Parse(valString);
+                                row[counterID.ToString() + "_2"] = Double.Parse(valString, CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -1662,8 +1678,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                         xml.WriteStartElement("CustomLog");
                         xml.WriteElementString("DT", Convert.ToString(reader.GetDateTime(reader.GetOrdinal("DT")), CultureInfo.InvariantCulture));
                         xml.WriteElementString("CounterId", reader.GetValue(reader.GetOrdinal("CounterId")).ToString());
-                        xml.WriteElementString("Value", reader.GetValue(reader.GetOrdinal("Value")).ToString());
-                        xml.WriteElementString("Value2", reader.GetValue(reader.GetOrdinal("Value2")).ToString());
+                        xml.WriteElementString("Value", Convert.ToString(reader.GetValue(reader.GetOrdinal("Value")), CultureInfo.InvariantCulture));
+                        xml.WriteElementString("Value2", Convert.ToString(reader.GetValue(reader.GetOrdinal("Value2")), CultureInfo.InvariantCulture));
                         xml.WriteEndElement();
                     }
                     reader.Close();
@@ -1785,6 +1801,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
         {
             CheckLicense();
             FileName = fileName;
+            // Nothing on a server can be changed from a file, so the file-mode branches apply.
+            ReadOnlyMode = false;
             using (XmlReader reader = XmlReader.Create(FileName))
             {
                 // The server version stored in the file decides the schema support used for an
@@ -1880,7 +1898,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 DataTable data = DatabaseServices.ExecuteSql(_databaseConnection, sql);
                 foreach (DataRow row in data.Rows)
                 {
-                    result.Add(row.IsNull("DbName") ? string.Empty : (string)row["DbName"]);
+                    result.Add(row.IsNull("DbName") ? "[Unknown]" : (string)row["DbName"]);
                 }
             }
             return result;

@@ -22,6 +22,7 @@ using Zalbemex.DbTools.Plugins.WaitsLogger.Forms;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts;
 using Zalbemex.TraceAnalyzer.Forms;
 using Zalbemex.TraceAnalyzer.Controller;
+using SplashControls = Zalbemex.DbTools.Controls.SplashControls;
 
 
 
@@ -65,7 +66,6 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 
 		private List<DateTime> _filterValues = new List<DateTime>();
 
-		private Thread _threadRefresh = null;
 		private List<WaitsData> _currentGraphDataOnline = new List<WaitsData>();
 
 		private double _analysisAxisYMin = double.NaN;
@@ -303,12 +303,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 			param.Add("minTime", minTime);
 			param.Add("maxTime", maxTime);
 
-			// This is called directly on the caller's thread, before the progress form is shown
-			// with _threadRefresh.
+			// The loading reads and sets the page's controls, so it runs on the UI thread; no
+			// progress thread is started.
 			RefreshDataThread(param);
 
-			DialogResult res = _plugin.ApplicationServices.ProgressForm.ShowProgressForm("Load data...",
-				_threadRefresh, param, false);
 			if (_plugin.Exceptions.Count > 0)
 			{
 				_plugin.ApplicationServices.ShowExceptionDialog(_plugin.Exceptions, "Errors detected", "Please reinstall Server Activity Statistics");
@@ -700,7 +698,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 									dr[cc.Id.ToString()] = counterData[indCounterData].Reads;
 									break;
 								case -4:
-									dr[cc.Id.ToString()] = counterData[indCounterData].CPU;
+									dr[cc.Id.ToString()] = counterData[indCounterData].Writes;
 									break;
 								case -5:
 									dr[cc.Id.ToString()] = counterData[indCounterData].Network;
@@ -1508,10 +1506,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 				int M = 1;
 				// Linear (degree 1) least-squares fit of Y on X across the X range; it is then
 				// sampled at 100 steps. Example: minValue 0 and maxValue 50 give a step of 0.5. If
-				// every X is equal the step is zero and the sampling loop never advances.
+				// every X is equal all 101 samples lie at that X.
 				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref c1);
-				for (double t = minValue; t <= maxValue; t += (maxValue - minValue) / 100)
+				for (int step = 0; step <= 100; step++)
 				{
+					double t = minValue + (maxValue - minValue) * step / 100;
 					double tt = leastsquares.calculatechebyshevleastsquares(M, ref c1, t);
 					s.Points.AddXY(t, tt);
 				}
@@ -1538,8 +1537,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 				// Quadratic (degree 2) fit over the same arrays; c1 is passed by ref and replaced,
 				// so the linear coefficients are no longer valid after this call.
 				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref c1);
-				for (double t = minValue; t <= maxValue; t += (maxValue - minValue) / 100)
+				for (int step = 0; step <= 100; step++)
 				{
+					double t = minValue + (maxValue - minValue) * step / 100;
 					double tt = leastsquares.calculatechebyshevleastsquares(M, ref c1, t);
 					s.Points.AddXY(t, tt);
 				}

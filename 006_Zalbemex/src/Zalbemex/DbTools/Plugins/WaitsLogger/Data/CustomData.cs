@@ -555,7 +555,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                                     // ignored for this counter.
                                     if ((double)row[c.Id.ToString() + "_1"] <= 0 || (double)row[c.Id.ToString() + "_2"] <= 0)
                                         break;
-                                    double value = (double)dayWaits[colNum] + (double)row[c.Id.ToString() + "_1"] / (double)row[c.Id.ToString() + "_2"];
+                                    double value = (double)row[c.Id.ToString() + "_1"] / (double)row[c.Id.ToString() + "_2"];
                                     switch (c.DailyCalculate)
                                     {
                                         case 0: dayWaits[colNum] = Math.Min((double)dayWaits[colNum], value); break;

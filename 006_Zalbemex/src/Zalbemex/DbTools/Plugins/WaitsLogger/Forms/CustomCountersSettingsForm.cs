@@ -49,7 +49,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Forms
                 {
                     // The default folder is the CustomCounters subfolder beside the calling
                     // assembly, worked out once and then cached.
-                    _initialDirectory = System.IO.Path.GetDirectoryName(Assembly.GetCallingAssembly().Location) + @"\CustomCounters"; 
+                    _initialDirectory = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetCallingAssembly().Location), "CustomCounters"); 
                 }
                 return _initialDirectory; 
             }

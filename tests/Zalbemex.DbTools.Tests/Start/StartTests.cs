@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+
+using Xunit;
+using Zalbemex.DbTools.Common;
+using Zalbemex.DbTools.Plugin.Framework;
+using ZalbemexDbTools;
+
+namespace Zalbemex.DbTools.Tests.Start
+{
+    public class StartTests
+    {
+        /// <summary>
+        /// Each plug-in dll copied beside the exe gives one factory, and the main menu a command of it.
+        /// </summary>
+        [Fact]
+        public void LoaderFindsEachPluginBesideTheExeAndTheMenuListsIt()
+        {
+            List<string> dlls = new List<string>();
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Zalbemex.DbTools.Plugins.*.dll"))
+                dlls.Add(Path.GetFileName(file));
+
+            PluginLoader loader = new PluginLoader("Zalbemex.DbTools.Plugins.*.dll");
+            List<string> found = new List<string>();
+            foreach (IPluginFactory factory in loader.PluginFactories)
+                found.Add(Path.GetFileName(factory.GetType().Assembly.Location));
+            dlls.Sort();
+            found.Sort();
+            Assert.Equal(dlls, found);
+
+            using (MainForm form = new MainForm(loader.PluginFactories))
+            {
+                List<string> commands = new List<string>();
+                foreach (ToolStripMenuItem menu in form.MainMenuStrip.Items)
+                    foreach (ToolStripItem item in menu.DropDownItems)
+                        commands.Add(item.Text);
+
+                Assert.Contains("&Connect...", commands);
+                foreach (IPluginFactory factory in loader.PluginFactories)
+                {
+                    string server = string.IsNullOrEmpty(factory.ServerCommandNameOpen) ? factory.ServerCommandName : factory.ServerCommandNameOpen;
+                    Assert.True(commands.Contains(factory.FileCommandNameOpenFile) || commands.Contains(server), factory.PluginName);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ConnectDialogBuildsTheConnectionItWasGiven(bool chooseDatabase)
+        {
+            RecentConnection given = new RecentConnection();
+            given.ServerType = ServerType.AnalysisServices;
+            given.ServerName = "127.0.0.1,14330";
+            given.AuthenticationMode = AuthenticationMode.SqlServer;
+            given.UserName = "monitor";
+            given.Password = "secret";
+            given.DatabaseName = "msdb";
+            given.TableName = "trace";
+
+            using (ConnectForm form = new ConnectForm(given, chooseDatabase))
+            {
+                RecentConnection built = form.Connection;
+                Assert.NotSame(given, built);
+                Assert.Equal(given.ServerType, built.ServerType);
+                Assert.Equal(given.ServerName, built.ServerName);
+                Assert.Equal(given.AuthenticationMode, built.AuthenticationMode);
+                Assert.Equal(given.UserName, built.UserName);
+                Assert.Equal(given.Password, built.Password);
+                Assert.Equal(given.DatabaseName, built.DatabaseName);
+                Assert.Equal(given.TableName, built.TableName);
+            }
+        }
+    }
+}
