@@ -84,7 +84,7 @@ namespace Zalbemex.DbTools.Plugin.Framework
         bool HasSchemaSupport(RecentConnection conn);
 
         /// <summary>
-        /// Gets the server version integer. SQL Server 2000= 80, SQL Server 2005=90, SQL Server 2008=100
+        /// Gets the server's major version: SQL Server 2000 = 8, SQL Server 2005 = 9, SQL Server 2008 = 10
         /// </summary>
         /// <param name="conn">Recent connection instance.</param>
         /// <returns>Integer representing server version.</returns>

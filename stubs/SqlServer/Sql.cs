@@ -475,9 +475,10 @@ namespace SqlServerStandIn
             {
                 if (AcceptOp("*")) { q.Items.Add(new E { K = '*' }); q.Names.Add(null); continue; }
                 if (Peek.K == 'i' && _t[_p + 1].S == "." && _t[_p + 2].S == "*") { q.Items.Add(new E { K = '*', S = Next().S }); _p += 2; q.Names.Add(null); continue; }
-                E e = Expr();
                 string alias = null;
-                if (AcceptKw("AS") || (Peek.K == 'i' && !Keywords.Contains(Peek.S)) || Peek.K == 's') alias = Next().S;
+                if (Peek.K == 'i' && (Peek.Quoted || !Keywords.Contains(Peek.S)) && _t[_p + 1].K == 'o' && _t[_p + 1].S == "=") { alias = Next().S; _p++; } // name = expr
+                E e = Expr();
+                if (alias == null && (AcceptKw("AS") || (Peek.K == 'i' && !Keywords.Contains(Peek.S)) || Peek.K == 's')) alias = Next().S;
                 q.Items.Add(e);
                 q.Names.Add(alias ?? (e.K == 'c' ? e.S : ""));
             } while (AcceptOp(","));

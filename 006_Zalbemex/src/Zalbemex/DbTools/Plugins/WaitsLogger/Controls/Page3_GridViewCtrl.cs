@@ -2363,6 +2363,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 
 					DialogResult res = _plugin.ApplicationServices.ProgressForm.ShowProgressForm("Find trace tables...",
 						threadFindTraceTables, param, false);
+					if (TraceTables.Count == 0)
+						MessageBox.Show("No trace tables were found on " + newRC.ServerName + ".", Strings.PLUGIN_NAME);
 				}
 				ShowTraces = true;
 				btnRefresh_Click(null, null);

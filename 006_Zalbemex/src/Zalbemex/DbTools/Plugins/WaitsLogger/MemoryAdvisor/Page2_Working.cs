@@ -208,7 +208,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 			// repeat dialog.
 			StopCollectStatistic();
 			CollectAdditionalData();
-			this.PageControl.Data.SaveDataToDB(this.PageControl);
+			try
+			{
+				this.PageControl.Data.SaveDataToDB(this.PageControl);
+			}
+			catch (Exception ex)
+			{
+				// The server's error is shown on the page; the button saves again.
+				lblText.Text = ex.Message;
+				return;
+			}
 
 			RepeatExperimentForm rf = new RepeatExperimentForm();
 			DialogResult ret = rf.ShowDialog();

@@ -141,9 +141,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 
         private void DataAnalyse()
         {
-            // Relies on the combo always holding a number, which its drop-down-list style ensures
-            // once an item is selected.
-            DataAnalyse(int.Parse(cbPCT.Text));
+            // The combo holds a number once an item is selected (drop-down-list style); a resize
+            // while InitializeComponent still runs (font scaling under Mono) comes before that.
+            DataAnalyse(cbPCT.SelectedIndex < 0 ? PCT_DEFAULT : int.Parse(cbPCT.Text));
         }
 
         private void DataAnalyse(int pct)
@@ -626,12 +626,20 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
-            printDialog1.Document = printDocument;
-
-            DialogResult result = printDialog1.ShowDialog();
-            if (result == DialogResult.OK)
+            try
             {
-                printDocument.Print();
+                printDialog1.Document = printDocument;
+
+                DialogResult result = printDialog1.ShowDialog();
+                if (result == DialogResult.OK)
+                {
+                    printDocument.Print();
+                }
+            }
+            catch (Exception ex)
+            {
+                // No printer (or no print system) is reported, not thrown at the form.
+                MessageBox.Show(ex.Message, Strings.PLUGIN_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -25,31 +25,38 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
             get { return _plugin; }
         }
 
+        /// <summary>
+        /// The run the pages work on: the one being collected, or the saved one opened for its chart.
+        /// </summary>
         public DataCommon Data
         {
             get { return _data; }
+            internal set { _data = value; }
         }
 
+        /// <summary>
+        /// Builds the page first, so a page whose constructor fails (Page2_Working starts its run
+        /// there) leaves the current page shown and the exception goes to the caller.
+        /// </summary>
         internal MAPage SelectedPage
         {
             get { return _selectedPage; }
             set
             {
-                _selectedPage = value;
                 MAPageBaseControl page;
                 switch (value)
                 {
-                    case MAPage.Chart:
-                        page = new Page3_Chart(this);
-                        break;
-                    case MAPage.RunExperiment:
                     case MAPage.Working:
                         page = new Page2_Working(this);
+                        break;
+                    case MAPage.Chart:
+                        page = new Page3_Chart(this);
                         break;
                     default:
                         page = new StartPage(this);
                         break;
                 }
+                _selectedPage = value;
                 if (_currentPage != null)
                 {
                     Controls.Remove(_currentPage);
@@ -59,52 +66,6 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 page.Dock = DockStyle.Fill;
                 Controls.Add(page);
             }
-        }
-    }
-
-    /// <summary>
-    /// Base of the Memory Advisor pages: each page knows the PageControl that shows it.
-    /// </summary>
-    public class MAPageBaseControl : UserControl
-    {
-        private PageControl _pageControl;
-
-        public MAPageBaseControl()
-        {
-        }
-
-        public MAPageBaseControl(PageControl pageControl)
-        {
-            _pageControl = pageControl;
-        }
-
-        public PageControl PageControl
-        {
-            get { return _pageControl; }
-        }
-    }
-
-    /// <summary>
-    /// First page: starts an experiment or shows the chart of the last one.
-    /// </summary>
-    public class StartPage : MAPageBaseControl
-    {
-        private Button btnStart;
-        private Button btnChart;
-
-        public StartPage(PageControl pageControl)
-            : base(pageControl)
-        {
-            btnStart = new Button();
-            btnStart.Text = "Start experiment";
-            btnStart.SetBounds(20, 20, 150, 25);
-            btnStart.Click += delegate { PageControl.SelectedPage = MAPage.RunExperiment; };
-            btnChart = new Button();
-            btnChart.Text = "View results";
-            btnChart.SetBounds(20, 55, 150, 25);
-            btnChart.Click += delegate { PageControl.SelectedPage = MAPage.Chart; };
-            Controls.Add(btnStart);
-            Controls.Add(btnChart);
         }
     }
 }

@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using Dundas.Charting.WinControl;
+using Xunit;
+using Zalbemex.DbTools.Common;
+using Zalbemex.DbTools.Controls.ProgressDialog;
+using Zalbemex.DbTools.Plugin.Framework;
+using Zalbemex.DbTools.Plugins.WaitsLogger;
+using Zalbemex.DbTools.Plugins.WaitsLogger.Controls;
+using Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts;
+using Zalbemex.DbTools.Plugins.WaitsLogger.Data;
+using Zalbemex.TraceAnalyzer.Common;
+using Zalbemex.TraceAnalyzer.PerfMonSync;
+
+namespace Zalbemex.DbTools.Tests.WaitsLogger
+{
+    using Plugin = Zalbemex.DbTools.Plugins.WaitsLogger.Plugin;
+
+    /// <summary>
+    /// small.io: waits every 10 minutes from 10:00 (the 10:30 CPU total went back: a restart),
+    /// custom counters 1 A, 2 C, 3 N (daily average), 4 R (daily maximum), two databases and one
+    /// query.
+    /// </summary>
+    public class WaitsLoggerTests
+    {
+        private static readonly DateTime Min = DateTime.MinValue;
+        private static readonly DateTime Max = DateTime.MaxValue;
+
+        private static string DataFile(string name, [CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(source), name);
+        }
+
+        private static Plugin Load()
+        {
+            Plugin plugin = new Plugin();
+            plugin.FileName = DataFile("small.io");
+            return plugin;
+        }
+
+        private static CustomData ReadCustomData(Plugin plugin)
+        {
+            return plugin.GetCustomData(Min, Max, new CustomCounterList(plugin).Counters.ToArray());
+        }
+
+        private static double Cell(CustomData data, int row, string column)
+        {
+            return (double)data.Data[row][column];
+        }
+
+        [Fact]
+        public void Waits_AreRatesPerSecond_AndARestartIsDropped()
+        {
+            List<WaitsData> waits = Load().GetWaitsMonitorData(Min, Max);
+            Assert.Equal(2, waits.Count);
+            Assert.Equal(new DateTime(2024, 1, 15, 10, 10, 0), waits[0].DT);
+            Assert.Equal(10, waits[0].CPU, 6);
+            Assert.Equal(1, waits[0].Locks, 6);
+            Assert.Equal(3, waits[0].Writes, 6);
+            Assert.Equal(0.1, waits[0].PhReads, 6);
+            Assert.Equal(10, waits[0].LgReads, 6);
+            Assert.Equal(20, waits[1].CPU, 6);
+        }
+
+        [Fact]
+        public void WaitsByDatabase_SumTheFilesOfTheDatabase()
+        {
+            List<WaitsData> waits = Load().GetWaitsMonitorDataByDb(Min, Max, "db1");
+            Assert.Single(waits);
+            Assert.Equal(1, waits[0].CPU, 6);
+            Assert.Equal(1, waits[0].PhReads, 6);
+        }
+
+        [Fact]
+        public void Databases_ListAndPerDatabaseRates()
+        {
+            Plugin plugin = Load();
+            Assert.Equal(new[] { "db1", "db2" }, plugin.GetListDbFromStatistic().ToArray());
+            DatabasesData data = plugin.GetDatabasesData(Min, Max);
+            DataView view = data.GetGraphData("_PhReads");
+            Assert.Equal(1, view.Count);
+            Assert.Equal(1, (double)view[0]["db1"], 6);
+            Assert.Equal(0, (double)view[0]["db2"], 6);
+        }
+
+        [Fact]
+        public void QueryStats_AreRates_AndKeepTheWholeQuery()
+        {
+            QueryStatDataCollection data = Load().GetQueryStatData(Min, Max);
+            QueryStatData query = data.GetFirstQueryStatById("AB|CD|0|-1");
+            Assert.Equal("select 1", query.Query);
+            Assert.Equal("select 1 from t", query.WholeQuery);
+            Assert.Equal(1, query.ExecutionCount, 6);
+            Assert.Equal(2, query.TotalWorkerTime, 6);
+        }
+
+        [Fact]
+        public void Counters_AreReadFromTheFile()
+        {
+            CustomCounterList list = new CustomCounterList();
+            list.LoadListFromXML(DataFile("small.io"));
+            Assert.Equal("A C N R", string.Join(" ", list.Counters.ConvertAll(c => c.Type.ToString()).ToArray()));
+            Assert.Equal("Ratio", list.Counters[3].Name);
+            Assert.Equal(2, list.Counters[3].DailyCalculate);
+        }
+
+        [Fact]
+        public void CustomData_CumulativeAndRatioBecomeDifferences_InAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                CustomData data = ReadCustomData(Load());
+                Assert.Equal(3, data.Data.Count);
+                Assert.Equal(2, Cell(data, 0, "1"), 6);
+                Assert.Equal(50, Cell(data, 0, "2"), 6);
+                Assert.Equal(3.5, Cell(data, 0, "3"), 6);
+                Assert.Equal(30, Cell(data, 1, "4_1"), 6);
+                Assert.Equal(5, Cell(data, 1, "4_2"), 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void CustomData_DailyAggregationOfEachCounterType()
+        {
+            CustomData data = ReadCustomData(Load());
+            // The first sample of the range only opens the day (10:10); 10:20 and 10:30 count.
+            data.FilterData(Page3_GridViewCtrl.GraphType.gtDay, (dt, checkHours) => true);
+            Assert.Equal(1, data.Data.Count);
+            Assert.Equal(new DateTime(2024, 1, 15), (DateTime)data.Data[0]["DT"]);
+            Assert.Equal(3 + 4, Cell(data, 0, "1"), 6);
+            Assert.Equal(100 + 50, Cell(data, 0, "2"), 6);
+            Assert.Equal((4.5 + 5.5) / 2, Cell(data, 0, "3"), 6);
+            Assert.Equal(Math.Max(30.0 / 5, 20.0 / 5), Cell(data, 0, "4"), 6);
+        }
+
+        [Fact]
+        public void CompareWith_DividesTheWaitsByTheCounter()
+        {
+            Plugin plugin = Load();
+            List<WaitsData> waits = plugin.GetWaitsMonitorData(Min, Max);
+            CustomData custom = ReadCustomData(plugin);
+            object page = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Page3_GridViewCtrl));
+            typeof(Page3_GridViewCtrl).GetMethod("NormalizationWaits", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(page, new object[] { waits, custom, 1 });
+            Assert.Equal(2, waits.Count);
+            Assert.Equal(10.0 / 2, waits[0].CPU, 6);
+            Assert.Equal(20.0 / 3, waits[1].CPU, 6);
+        }
+
+        [Fact]
+        public void ChebyshevFit_ReproducesALineAndAParabola()
+        {
+            double[] x = { 0, 1, 2, 3, 4, 5 };
+            double[] line = new double[x.Length], parabola = new double[x.Length], w = { 1, 1, 1, 1, 1, 1 };
+            for (int i = 0; i < x.Length; i++)
+            {
+                line[i] = 3 * x[i] - 2;
+                parabola[i] = 2 * x[i] * x[i] - x[i] + 1;
+            }
+            double[] c = new double[0];
+            leastsquares.buildchebyshevleastsquares(ref x, ref line, ref w, 0, 5, x.Length, 1, ref c);
+            Assert.Equal(3 * 2.5 - 2, leastsquares.calculatechebyshevleastsquares(1, ref c, 2.5), 9);
+            leastsquares.buildchebyshevleastsquares(ref x, ref parabola, ref w, 0, 5, x.Length, 2, ref c);
+            Assert.Equal(2 * 4.5 * 4.5 - 4.5 + 1, leastsquares.calculatechebyshevleastsquares(2, ref c, 4.5), 9);
+        }
+
+        [Fact]
+        public void PerfmonCsv_DecimalCommas_AndAFormatIsAskedForAnUnknownDate()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "\"(PDH-CSV 4.0) (GMT)(0)\",\"\\\\SRV\\Processor(_Total)\\% Processor Time\"\r\n" +
+                "\"01/15/2024 10:00:00.000\",\"12,5\"\r\n\"15.01.2024 10:00:15.000\",\"13,5\"\r\n");
+            try
+            {
+                List<string> asked = new List<string>();
+                CsvFileReader2 reader = new CsvFileReader2();
+                reader.DateTimeFormatRequired += delegate(object sender, TextEventArgs e)
+                {
+                    asked.Add(e.Message);
+                    e.Message = "dd.MM.yyyy HH:mm:ss.fff";
+                };
+                reader.Open(file, "MM/dd/yyyy HH:mm:ss.fff");
+                Assert.Equal(2, reader.FieldCount);
+                Assert.True(reader.Read());
+                Assert.Equal(new DateTime(2024, 1, 15, 10, 0, 0), reader.GetDateTime(0));
+                Assert.Equal("12,5", reader.GetString(1));
+                Assert.True(reader.Read());
+                Assert.Equal(new DateTime(2024, 1, 15, 10, 0, 15), reader.GetDateTime(0));
+                Assert.Equal(new[] { "MM/dd/yyyy HH:mm:ss.fff|15.01.2024 10:00:15.000" }, asked.ToArray());
+                Assert.False(reader.Read());
+                reader.Close();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void OpenFile_ThroughTheFactory_ShowsTheWaitsChart()
+        {
+            HostServices.Register();
+            Plugin plugin = (Plugin)new PluginFactory().CreatePluginInstanceFromFile(DataFile("small.io"));
+            Assert.True(plugin.Activated());
+            Control window = plugin.GetWindow();
+            try
+            {
+                Assert.Equal(PluginPage.Chart, plugin.PluginControlInstance.SelectedPage);
+                GraphStackArea graph = Find<GraphStackArea>(window);
+                Chart chart = graph.GetCharts()[0];
+                Assert.Equal("All data", chart.Titles[0].Text);
+                Assert.Equal(1, chart.Series["CPU"].Points.Count);
+                Assert.Equal(20, chart.Series["CPU"].Points[0].YValues[0], 6);
+            }
+            finally
+            {
+                plugin.Close();
+                window.Dispose();
+            }
+        }
+
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The host's services (the test runner is not the program that loads plug-ins).
+        /// </summary>
+        public class HostServices : IApplicationServices
+        {
+            private readonly ProgressDialog _progress = new ProgressDialog();
+
+            public static void Register()
+            {
+                Dictionary<Type, object> services = (Dictionary<Type, object>)typeof(ApplicationServices)
+                    .GetField("_foundServices", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                lock (services)
+                    if (!services.ContainsKey(typeof(IApplicationServices)))
+                        services[typeof(IApplicationServices)] = new HostServices();
+            }
+
+            public RecentConnection ConnectToTheServer() { return null; }
+            public RecentConnection ConnectToTheServer(RecentConnection connection) { return null; }
+            public RecentConnection ConnectToDatabase() { return null; }
+            public void OpenPlugin(Guid pluginId, RecentConnection conn) { }
+            public void ClosePlugin(IPlugin plugin, bool confirm) { }
+            public void ShowExceptionDialog(List<Exception> exceptions, string caption, string statusText) { throw exceptions[0]; }
+            public IProgressForm ProgressForm { get { return _progress; } }
+            public void LOG_WriteFatal(Exception ex) { }
+        }
+    }
+}
