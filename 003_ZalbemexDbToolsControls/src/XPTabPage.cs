@@ -172,12 +172,12 @@ namespace Zalbemex.DbTools.Controls
             int selected = _owner.SelectedIndex;
             _pages.RemoveAt(index);
             page.Owner = null;
-            if (!_owner.LockUpdate)
-                _owner.RecalculateHeaderContainers();
             if (index < selected)
                 _owner.SelectedIndex = selected - 1;
             else if (index == selected)
                 _owner.SelectedIndex = Math.Min(index, _pages.Count - 1);
+            if (!_owner.LockUpdate)
+                _owner.RecalculateHeaderContainers();
             _owner.OnPageRemoved(page);
         }
     }
