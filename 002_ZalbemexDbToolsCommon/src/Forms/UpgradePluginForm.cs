@@ -8,10 +8,19 @@ namespace Zalbemex.DbTools.Common.Forms
 	public partial class UpgradePluginForm : Form
 	{
 		public UpgradePluginForm(string pluginName)
+			: this(pluginName, null)
+		{
+		}
+
+		/// <summary>
+		/// The same dialog with another message; {0} in it stands for the plug-in name.
+		/// </summary>
+		protected UpgradePluginForm(string pluginName, string message)
 		{
 			InitializeComponent();
+			this.Name = GetType().Name;
 			this.Text = pluginName;
-			this.labelMessage.Text = string.Format(labelMessage.Text, pluginName);
+			this.labelMessage.Text = string.Format(message ?? labelMessage.Text, pluginName);
 		}
 	}
 }

@@ -11,5 +11,16 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat.Forms
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The same dialog for the tool behind another button: its caption and text.
+        /// </summary>
+        protected PromotionForm(string caption, string text)
+            : this()
+        {
+            Name = GetType().Name;
+            Text = caption;
+            label1.Text = text;
+        }
     }
 }

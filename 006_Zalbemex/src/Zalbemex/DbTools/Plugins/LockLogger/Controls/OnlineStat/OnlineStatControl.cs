@@ -463,6 +463,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.OnlineStat
             // toolTip1
             // 
             this.toolTip1.OwnerDraw = true;
+            // Mono shows a tooltip of a control without child controls only with ShowAlways.
+            this.toolTip1.ShowAlways = true;
             this.toolTip1.Draw += new DrawToolTipEventHandler(this.toolTip1_Draw);
             // 
             // contextMenuCircle

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using Dundas.Charting.WinControl;
 
 namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
 {
@@ -8,13 +7,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
     /// Pie of the wait kinds (a table of Name and Value rows, see SmileHelper.RefreshPieChart) with
     /// up to three advice lines and their links below it.
     /// </summary>
-    public partial class GraphCircleControl : UserControl, IChartControl
+    public partial class GraphCircleControl : ChartControlBase
     {
-        private TooltipHelperClass _tooltipHelper = new TooltipHelperClass();
-
         public GraphCircleControl()
         {
             InitializeComponent();
+            InitChart(chart1, toolTip1, "Waits", null);
         }
 
         /// <summary>
@@ -32,47 +30,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             }
         }
 
-        #region IChartControl Members
-
-        public Chart[] GetCharts()
-        {
-            return new Chart[] { chart1 };
-        }
-
-        public UserControl GetControl()
-        {
-            return this;
-        }
-
-        public void SetAxisYcaptionAdditional(string text)
+        public override void RefreshSmiles()
         {
         }
-
-        public string[] ChartNames
-        {
-            get { return new string[] { "Waits" }; }
-        }
-
-        public ValueToSmile[] GetValueToSmiles()
-        {
-            return new ValueToSmile[0];
-        }
-
-        public void RefreshSmiles()
-        {
-        }
-
-        public ToolTip GetTooltipControl()
-        {
-            return toolTip1;
-        }
-
-        public TooltipHelperClass TooltipHelper
-        {
-            get { return _tooltipHelper; }
-            set { _tooltipHelper = value; }
-        }
-
-        #endregion
     }
 }

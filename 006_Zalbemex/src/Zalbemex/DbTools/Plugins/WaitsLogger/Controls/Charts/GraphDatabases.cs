@@ -1,7 +1,5 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
-using Dundas.Charting.WinControl;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Data;
 
 namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
@@ -9,22 +7,15 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
     /// <summary>
     /// One line per database for the chosen field (CPU, physical reads/writes, I/O waits) of the top databases.
     /// </summary>
-    public partial class GraphDatabases : UserControl, IChartControl
+    public partial class GraphDatabases : ChartControlBase
     {
-        private TooltipHelperClass _tooltipHelper = new TooltipHelperClass();
-
         public GraphDatabases(MethodInvoker refreshGraph, DataFieldType dataField)
         {
             InitializeComponent();
+            InitChart(chart1, toolTip1, "Databases", "");
             _refreshGraph = refreshGraph;
             _dataField = dataField;
             numTop.Value = DatabasesData.MaxTop;
-        }
-
-        private void chart1_GetToolTipText(object sender, ToolTipEventArgs e)
-        {
-            if (_tooltipHelper != null)
-                _tooltipHelper.GetTooltip(e);
         }
 
         public enum DataFieldType
@@ -68,48 +59,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             _refreshGraph();
         }
 
-        #region IChartControl Members
-
-        public Chart[] GetCharts()
-        {
-            return new Chart[] { chart1 };
-        }
-
-        public UserControl GetControl()
-        {
-            return this;
-        }
-
-        public void SetAxisYcaptionAdditional(string text)
-        {
-            chart1.ChartAreas["Default"].AxisY.Title = "" + text;
-        }
-
-        public string[] ChartNames
-        {
-            get { return new string[] { "Databases" }; }
-        }
-
-        public ValueToSmile[] GetValueToSmiles()
-        {
-            return new ValueToSmile[0];
-        }
-
-        public void RefreshSmiles()
+        public override void RefreshSmiles()
         {
         }
-
-        public ToolTip GetTooltipControl()
-        {
-            return toolTip1;
-        }
-
-        public TooltipHelperClass TooltipHelper
-        {
-            get { return _tooltipHelper; }
-            set { _tooltipHelper = value; }
-        }
-
-        #endregion
     }
 }

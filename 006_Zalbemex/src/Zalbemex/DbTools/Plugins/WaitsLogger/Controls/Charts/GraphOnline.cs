@@ -8,13 +8,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
     /// The four online charts (waits, seek time, physical reads/writes, cache hits) in a grid of two
     /// columns. Hidden charts give their place to the visible ones.
     /// </summary>
-    public partial class GraphOnline : UserControl, IChartControl
+    public partial class GraphOnline : ChartControlBase
     {
-        private TooltipHelperClass _tooltipHelper = new TooltipHelperClass();
-
         public GraphOnline()
         {
             InitializeComponent();
+            InitChart(null, toolTip1, null, null);
         }
 
         /// <summary>
@@ -73,7 +72,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
 
         #region IChartControl Members
 
-        public Chart[] GetCharts()
+        public override Chart[] GetCharts()
         {
             List<Chart> charts = new List<Chart>();
             foreach (IChartControl graph in Graphs)
@@ -81,18 +80,13 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             return charts.ToArray();
         }
 
-        public UserControl GetControl()
-        {
-            return this;
-        }
-
-        public void SetAxisYcaptionAdditional(string text)
+        public override void SetAxisYcaptionAdditional(string text)
         {
             foreach (IChartControl graph in Graphs)
                 graph.SetAxisYcaptionAdditional(text);
         }
 
-        public string[] ChartNames
+        public override string[] ChartNames
         {
             get
             {
@@ -103,28 +97,17 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             }
         }
 
-        public ValueToSmile[] GetValueToSmiles()
-        {
-            return new ValueToSmile[0];
-        }
-
-        public void RefreshSmiles()
+        public override void RefreshSmiles()
         {
             foreach (IChartControl graph in Graphs)
                 graph.RefreshSmiles();
         }
 
-        public ToolTip GetTooltipControl()
+        public override TooltipHelperClass TooltipHelper
         {
-            return toolTip1;
-        }
-
-        public TooltipHelperClass TooltipHelper
-        {
-            get { return _tooltipHelper; }
             set
             {
-                _tooltipHelper = value;
+                base.TooltipHelper = value;
                 foreach (IChartControl graph in Graphs)
                     graph.TooltipHelper = value;
             }

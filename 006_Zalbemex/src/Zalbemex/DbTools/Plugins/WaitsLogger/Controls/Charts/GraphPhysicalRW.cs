@@ -1,73 +1,15 @@
-using System.Drawing;
-using System.Windows.Forms;
-using Dundas.Charting.WinControl;
-
 namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
 {
     /// <summary>
     /// Physical reads and writes per second (PhReads, PhWrites), bound to WaitsData.
     /// </summary>
-    public partial class GraphPhysicalRW : UserControl, IChartControl
+    public partial class GraphPhysicalRW : ChartControlBase
     {
-        private TooltipHelperClass _tooltipHelper = new TooltipHelperClass();
-
         public GraphPhysicalRW()
         {
             InitializeComponent();
+            // Physical I/O rates have no general good or bad level.
+            InitChart(chart1, toolTip1, "Physical Reads/Writes", "Physical I/O per sec");
         }
-
-        private void chart1_GetToolTipText(object sender, ToolTipEventArgs e)
-        {
-            if (_tooltipHelper != null)
-                _tooltipHelper.GetTooltip(e);
-        }
-
-        #region IChartControl Members
-
-        public Chart[] GetCharts()
-        {
-            return new Chart[] { chart1 };
-        }
-
-        public UserControl GetControl()
-        {
-            return this;
-        }
-
-        public void SetAxisYcaptionAdditional(string text)
-        {
-            chart1.ChartAreas["Default"].AxisY.Title = "Physical I/O per sec" + text;
-        }
-
-        public string[] ChartNames
-        {
-            get { return new string[] { "Physical Reads/Writes" }; }
-        }
-
-        /// <summary>
-        /// Physical I/O rates have no general good or bad level.
-        /// </summary>
-        public ValueToSmile[] GetValueToSmiles()
-        {
-            return new ValueToSmile[0];
-        }
-
-        public void RefreshSmiles()
-        {
-            SmileHelper.RefreshSmiles(this);
-        }
-
-        public ToolTip GetTooltipControl()
-        {
-            return toolTip1;
-        }
-
-        public TooltipHelperClass TooltipHelper
-        {
-            get { return _tooltipHelper; }
-            set { _tooltipHelper = value; }
-        }
-
-        #endregion
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Data;
@@ -10,13 +9,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
     /// <summary>
     /// The top queries by the chosen statistic, one line each; double-clicking a line shows the whole query.
     /// </summary>
-    public partial class GraphQueryStatsCounter : UserControl, IChartControl
+    public partial class GraphQueryStatsCounter : ChartControlBase
     {
-        private TooltipHelperClass _tooltipHelper = new TooltipHelperClass();
-
         public GraphQueryStatsCounter(MethodInvoker refreshGraph, GetQueryStatWholeQueryInvoker getWholeQuery)
         {
             InitializeComponent();
+            InitChart(chart1, toolTip1, "Query statistics", "");
             _refreshGraph = refreshGraph;
             _getWholeQuery = getWholeQuery;
             numTop.Value = QueryStatDataCollection.MaxTop;
@@ -28,12 +26,6 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             }
             _initialized = true;
             chart1.MouseDoubleClick += new MouseEventHandler(chart1_MouseDoubleClick);
-        }
-
-        private void chart1_GetToolTipText(object sender, ToolTipEventArgs e)
-        {
-            if (_tooltipHelper != null)
-                _tooltipHelper.GetTooltip(e);
         }
 
         public delegate string GetQueryStatWholeQueryInvoker(string queryID);
@@ -75,48 +67,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             form.ShowDialog();
         }
 
-        #region IChartControl Members
-
-        public Chart[] GetCharts()
-        {
-            return new Chart[] { chart1 };
-        }
-
-        public UserControl GetControl()
-        {
-            return this;
-        }
-
-        public void SetAxisYcaptionAdditional(string text)
-        {
-            chart1.ChartAreas["Default"].AxisY.Title = "" + text;
-        }
-
-        public string[] ChartNames
-        {
-            get { return new string[] { "Query statistics" }; }
-        }
-
-        public ValueToSmile[] GetValueToSmiles()
-        {
-            return new ValueToSmile[0];
-        }
-
-        public void RefreshSmiles()
+        public override void RefreshSmiles()
         {
         }
-
-        public ToolTip GetTooltipControl()
-        {
-            return toolTip1;
-        }
-
-        public TooltipHelperClass TooltipHelper
-        {
-            get { return _tooltipHelper; }
-            set { _tooltipHelper = value; }
-        }
-
-        #endregion
     }
 }

@@ -1,6 +1,6 @@
 namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
 {
-    partial class GraphAnalysis
+    partial class GraphCustomBase
     {
         /// <summary>
         /// Required designer variable.
@@ -48,13 +48,13 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             this.chart1.TabIndex = 0;
             this.chart1.GetToolTipText += new Dundas.Charting.WinControl.ToolTipEventHandler(this.chart1_GetToolTipText);
             // 
-            // GraphAnalysis
+            // GraphCustomBase
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.Controls.Add(this.chart1);
-            this.Name = "GraphAnalysis";
+            this.Name = "GraphCustomBase";
             this.Size = new System.Drawing.Size(400, 250);
             this.ResumeLayout(false);
         }
