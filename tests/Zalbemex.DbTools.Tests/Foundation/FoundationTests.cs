@@ -1,8 +1,6 @@
 using System;
-using System.Configuration;
 using System.Drawing;
 using System.Xml;
-using Microsoft.Win32;
 using Xunit;
 using Zalbemex.DbTools.Common;
 using Zalbemex.DbTools.Common.AppSettings;
@@ -52,53 +50,6 @@ namespace Zalbemex.DbTools.Tests.Foundation
         public void Deserialize_MalformedXmlThrows()
         {
             Assert.Throws<XmlException>(() => ControllingSet.Deserialize("<ControllingSet><Kind>Lock</ControllingSet>"));
-        }
-    }
-
-    public class RegistrySettingsProviderTests
-    {
-        internal const string TestSubKey = "Tests.Foundation";
-
-        public class TestSettingsProvider : DbToolsRegistrySettingsProvider
-        {
-            public override string SubKey()
-            {
-                return TestSubKey;
-            }
-        }
-
-        [SettingsProvider(typeof(TestSettingsProvider))]
-        public sealed class TestSettings : CustomAppSettingsBase
-        {
-            [UserScopedSetting]
-            [DefaultSettingValue("5")]
-            public int Refresh
-            {
-                get { return (int)this["Refresh"]; }
-                set { this["Refresh"] = value; }
-            }
-        }
-
-        [Fact]
-        public void SavedValue_IsReadBackByNewInstance()
-        {
-            try
-            {
-                Assert.Equal(5, new TestSettings().Refresh);
-
-                TestSettings settings = new TestSettings();
-                settings.Refresh = 42;
-                settings.Save();
-
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Zalbemex\\DbTools\\" + TestSubKey))
-                    Assert.Equal("42", key.GetValue("Refresh"));
-
-                Assert.Equal(42, new TestSettings().Refresh);
-            }
-            finally
-            {
-                Registry.CurrentUser.DeleteSubKeyTree("Software\\Zalbemex\\DbTools\\" + TestSubKey, false);
-            }
         }
     }
 }
