@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
@@ -13,6 +14,7 @@ using Zalbemex.DbTools.Common;
 using Zalbemex.DbTools.Controls.ProgressDialog;
 using Zalbemex.DbTools.Plugin.Framework;
 using Zalbemex.DbTools.Plugins.WaitsLogger;
+using Zalbemex.DbTools.Plugins.WaitsLogger.AppSettings;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Controls;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts;
 using Zalbemex.DbTools.Plugins.WaitsLogger.Data;
@@ -230,6 +232,62 @@ namespace Zalbemex.DbTools.Tests.WaitsLogger
                 plugin.Close();
                 window.Dispose();
             }
+        }
+
+        [Fact]
+        public void DailyCharts_LeaveOutALastDayThatTheDayFilterHides()
+        {
+            // Saturday and Sunday 13-14 January 2024, two samples a day; Sunday is then hidden.
+            StringBuilder io = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><IOdata><Info><SQLVersion>9</SQLVersion>" +
+                "<LoggerVersion>1.70</LoggerVersion></Info><Counters><Counter><Id>1</Id><Name>Add</Name><Tooltip /><DailyCalculate>0</DailyCalculate>" +
+                "<Flags /><Sqlbody>select 1</Sqlbody><Type>A</Type><IsActive>1</IsActive><IsShowGraph>1</IsShowGraph></Counter></Counters>");
+            string[] times = { "01/13/2024 10:00:00", "01/13/2024 10:10:00", "01/14/2024 10:00:00", "01/14/2024 10:10:00" };
+            string waits = "<WaitsLogs>", custom = "<CustomLogs>", databases = "<WaitsDBLog_DbLists><WaitsDBLog_DbList><DbName>db1</DbName></WaitsDBLog_DbList></WaitsDBLog_DbLists><WaitsDBLogs>";
+            for (int i = 0; i < times.Length; i++)
+            {
+                waits += "<WaitsLog><DT>" + times[i] + "</DT><CPU>" + 600 * i + "</CPU><Locks>0</Locks><Reads>0</Reads><Writes>0</Writes><Network>0</Network>" +
+                    "<PhReads>0</PhReads><PhWrites>0</PhWrites><LgReads>0</LgReads></WaitsLog>";
+                custom += "<CustomLog><DT>" + times[i] + "</DT><CounterId>1</CounterId><Value>1</Value><Value2 /></CustomLog>";
+                databases += "<WaitsDBLog><DT>" + times[i] + "</DT><DbName>db1</DbName><FileId>1</FileId><CPU>" + 600 * i + "</CPU><PhReads>" + 600 * i +
+                    "</PhReads><PhWrites>0</PhWrites><IoStallReadMS>0</IoStallReadMS><IoStallWriteMS>0</IoStallWriteMS><IoStallMS>0</IoStallMS></WaitsDBLog>";
+            }
+            io.Append(waits + "</WaitsLogs>" + custom + "</CustomLogs>" + databases + "</WaitsDBLogs></IOdata>");
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, io.ToString());
+            HostServices.Register();
+            Plugin plugin = (Plugin)new PluginFactory().CreatePluginInstanceFromFile(file);
+            Control window = plugin.GetWindow();
+            try
+            {
+                Page3_GridViewCtrl page = Find<Page3_GridViewCtrl>(window);
+                page.menuFilterAll_Click(null, null);
+                Assert.Equal(2, Field<List<WaitsData>>(page, "_currentGraphData").Count);
+                ToolStripMenuItem showSunday = Field<ToolStripMenuItem>(page, "miShowSunday");
+                showSunday.Checked = false;
+                typeof(Page3_GridViewCtrl).GetMethod("miShowSunday_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, null });
+
+                DateTime saturday = new DateTime(2024, 1, 13);
+                List<WaitsData> daily = Field<List<WaitsData>>(page, "_currentGraphData");
+                Assert.Equal(new[] { saturday }, daily.ConvertAll(w => w.DT).ToArray());
+                DataView customDaily = Field<CustomData>(page, "_currentGraphDataCustom").Data;
+                Assert.Equal(1, customDaily.Count);
+                Assert.Equal(saturday, (DateTime)customDaily[0]["DT"]);
+                DataView databasesDaily = Field<DatabasesData>(page, "_currentGraphDataByDb").GetGraphData("_PhReads");
+                Assert.Equal(1, databasesDaily.Count);
+                Assert.Equal(saturday, (DateTime)databasesDaily[0]["DT"]);
+            }
+            finally
+            {
+                WaitsLoggerSettings.Default.ShowSunday = true;
+                plugin.Close();
+                window.Dispose();
+                File.Delete(file);
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         private static T Find<T>(Control parent) where T : Control

@@ -487,9 +487,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 					prevData = wd;
 				}
 
-				// Closes the last day without the day-of-week check that is applied to the earlier
-				// days.
-				AddDayData(result, secondsToday, dayWaits);
+				if (dayWaits != null && IsFilterOK(dayWaits.DT, false))
+				{
+					AddDayData(result, secondsToday, dayWaits);
+				}
 
 			}
 

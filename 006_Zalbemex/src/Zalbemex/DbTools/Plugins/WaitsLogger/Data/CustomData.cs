@@ -578,8 +578,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     prevRow = row;
                 }
 
-                // Flushes the last day. Unlike earlier days, it is added without the date filter.
-                if (dayWaits != null)
+                if (dayWaits != null && IsFilterOK((DateTime)dayWaits["DT"], false))
                     AddDayWaits(result, dayWaits);
             }
             _data = result;

@@ -215,8 +215,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     lastWaits = row;
                 }
 
-                // The last day is added without the date filter applied to earlier days.
-                if (dayWaits != null)
+                if (dayWaits != null && page3Control.IsFilterOK((DateTime)dayWaits["DT"], false))
                     AddDayWaits(result, secondsToday, dayWaits);
             }
 
