@@ -611,6 +611,8 @@ namespace Zalbemex.DbTools.Controls
                     panelControlContainer.Controls.Clear();
 
                 this.Refresh();
+                _header.Refresh();
+                _fixedHeader.Refresh();
             }
         }
         

@@ -214,6 +214,7 @@ namespace Zalbemex.DbTools.Controls
             }
             if (selected != null && System.Array.IndexOf(pages, selected) > -1)
                 PaintTab(g, selected, true);
+            base.OnPaint(e);
         }
 
         private void PaintTab(Graphics g, XPTabPage page, bool selected)

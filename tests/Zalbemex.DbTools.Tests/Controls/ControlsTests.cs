@@ -79,10 +79,13 @@ namespace Zalbemex.DbTools.Tests.Controls
                     Assert.NotNull(p2.Control.Parent);
                     Assert.Equal(DockStyle.Fill, p2.Control.Dock);
 
-                    // A left click on the first header selects its page.
+                    // A left click on the first header selects its page and repaints the header so.
                     XPTabControlHeader header = p1.HeaderControl;
+                    List<XPTabPage> painted = new List<XPTabPage>();
+                    header.Paint += (s, e) => painted.Add(tab.SelectedTabPage);
                     MouseDown(header, p1.Left - header.Left + p1.Width / 2, header.Height / 2);
                     Assert.Same(p1, tab.SelectedTabPage);
+                    Assert.Contains(p1, painted);
                     Assert.Null(p2.Control.Parent);
                     Assert.Same(p2, changes.Last().OldPage);
                     Assert.Same(p1, changes.Last().NewPage);

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 using Xunit;
 using Zalbemex.DbTools.Common;
+using Zalbemex.DbTools.Controls;
 using Zalbemex.DbTools.Plugin.Framework;
 using ZalbemexDbTools;
 
@@ -44,6 +47,41 @@ namespace Zalbemex.DbTools.Tests.Start
                     Assert.True(commands.Contains(factory.FileCommandNameOpenFile) || commands.Contains(server), factory.PluginName);
                 }
             }
+        }
+
+        /// <summary>
+        /// A plug-in page is captioned as its window says; a server keeps its one page.
+        /// </summary>
+        [Fact]
+        public void PagesShowThePluginCaptionAndOnePagePerServer()
+        {
+            WaitsLogger.WaitsLoggerTests.HostServices.Register();
+            IPlugin plugin = new Zalbemex.DbTools.Plugins.LockLogger.PluginFactory().CreatePluginInstanceFromFile(LockLoggerFile());
+            RecentConnection conn = new RecentConnection();
+            conn.ServerName = "127.0.0.1,14331";
+            using (MainForm form = new MainForm(new List<IPluginFactory>()))
+            {
+                form.Show();
+                Call(form, "ShowPlugin", plugin);
+                Call(form, "ShowServer", conn);
+                Call(form, "ShowServer", conn);
+                XPTabControl tabs = (XPTabControl)typeof(MainForm).GetField("tabControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                List<string> texts = new List<string>();
+                for (int i = 0; i < tabs.TabPages.Count; i++)
+                    texts.Add(tabs.TabPages[i].Text);
+                Assert.Equal(new[] { "Deadlock Detector - ll2005.xml", "127.0.0.1,14331" }, texts);
+                form.Close();
+            }
+        }
+
+        private static void Call(MainForm form, string method, object argument)
+        {
+            typeof(MainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { argument });
+        }
+
+        private static string LockLoggerFile([CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(source), "..", "LockLogger", "ll2005.xml");
         }
 
         [Theory]
