@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using Xunit;
 using Zalbemex.DbTools.Common.Graph;
 using Zalbemex.DbTools.Plugins.LockLogger;
+using Zalbemex.DbTools.Plugins.LockLogger.Controls;
+using Zalbemex.DbTools.Plugins.LockLogger.Controls.DataGrid;
 using Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder;
 using Zalbemex.DbTools.Plugins.LockLogger.LockSchema;
 
@@ -173,7 +176,7 @@ namespace Zalbemex.DbTools.Tests.LockLogger
         }
 
         [Fact]
-        public void MinMaxAndDiscreteStatistics_CoverLocksAndDeadlocks()
+        public void TimeFilter_CountsEachIntervalAndTheListShowsTheChosenOne()
         {
             Plugin plugin = Open("ll2005.xml");
             try
@@ -186,10 +189,19 @@ namespace Zalbemex.DbTools.Tests.LockLogger
                 Assert.Equal(new DateTime(2007, 2, 10, 15, 1, 1), max);
                 Assert.Single(plugin.GetDeadlockMonitorData(min, max));
 
-                // Hourly buckets from 12:30: 6 lock rows at 13:00, 3 at 14:00, the deadlock at 15:00.
-                DataTable buckets = plugin.GetDiscreteStatistics("DT", new DateTime(2007, 2, 10, 12, 30, 0),
-                                                                 new DateTime(2007, 2, 10, 16, 30, 0), 4);
-                Assert.Equal(new object[] { 6.0, 3.0, 1.0, 0.0 }, buckets.Rows[0].ItemArray);
+                // Hourly intervals from 12:00: 6 lock rows from 13:00:00 and 3 at 14:00:00, both on a
+                // boundary, which starts the later interval; the deadlock at 15:00:01 in the last.
+                DateTime noon = new DateTime(2007, 2, 10, 12, 0, 0);
+                DataTable buckets = plugin.GetDiscreteStatistics("DT", noon, noon.AddHours(4), 4);
+                Assert.Equal(new object[] { 0.0, 6.0, 3.0, 1.0 }, buckets.Rows[0].ItemArray);
+
+                // The page given the filter [14:00, 15:00) lists the lock chain of 14:00:00 alone.
+                Page3_GridViewCtrl page = ((Page3_Installed)plugin.PluginControlInstance.CurrentControl).PageChart;
+                page.ApplyFilter(new Filter(noon.AddHours(2), noon.AddHours(3)));
+                FilteredDataGrid grid = (FilteredDataGrid)typeof(Page3_GridViewCtrl).GetField("gridList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                Assert.Single(grid.Rows);
+                Assert.Equal(noon.AddHours(2).ToString(), grid.Rows[0].Cells["Time"].Value);
+                Assert.Equal("Lock", grid.Rows[0].Cells["Type"].Value);
             }
             finally
             {

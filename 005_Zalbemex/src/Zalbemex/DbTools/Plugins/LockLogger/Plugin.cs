@@ -2479,9 +2479,9 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                             continue;
 
                         // Advances through buckets until the date falls in the current one,
-                        // storing each finished count. Dates exactly on a boundary stay in the
-                        // earlier bucket.
-                        while (date.Ticks > time.Ticks + delta)
+                        // storing each finished count. Buckets are half-open, so a date exactly
+                        // on a boundary starts the later one; the last bucket reaches dtMax.
+                        while (index < numberOfDiscreteIntervals - 1 && date.Ticks >= time.Ticks + delta)
                         {
                             arr[index] = sum;
                             index++;
@@ -2517,7 +2517,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         if (date < dtMin || date >= dtMax)
                             continue;
 
-                        while (date.Ticks > time.Ticks + delta)
+                        while (index < numberOfDiscreteIntervals - 1 && date.Ticks >= time.Ticks + delta)
                         {
                             arr[index] = (int)arr[index] + sum;
                             index++;

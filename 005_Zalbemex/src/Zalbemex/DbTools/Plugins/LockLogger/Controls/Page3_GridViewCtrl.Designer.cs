@@ -106,6 +106,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls
             this.gridList.Size = new System.Drawing.Size(760, 160);
             this.gridList.TabIndex = 0;
             this.gridList.RowEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.gridList_RowEnter);
+            this.gridList.FilterButtonClicked += new Zalbemex.DbTools.Plugins.LockLogger.Controls.DataGrid.FilterButtonClickedEventHandler(this.gridList_FilterButtonClicked);
+            this.gridList.FilterClosed += new System.Windows.Forms.ToolStripDropDownClosedEventHandler(this.gridList_FilterClosed);
             // 
             // graphContainer
             // 
