@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
@@ -238,9 +237,9 @@ namespace Zalbemex.DbTools.Tests.WaitsLogger
         public void DailyCharts_LeaveOutALastDayThatTheDayFilterHides()
         {
             // Saturday and Sunday 13-14 January 2024, two samples a day; Sunday is then hidden.
-            StringBuilder io = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><IOdata><Info><SQLVersion>9</SQLVersion>" +
+            string io = "<?xml version=\"1.0\" encoding=\"utf-8\"?><IOdata><Info><SQLVersion>9</SQLVersion>" +
                 "<LoggerVersion>1.70</LoggerVersion></Info><Counters><Counter><Id>1</Id><Name>Add</Name><Tooltip /><DailyCalculate>0</DailyCalculate>" +
-                "<Flags /><Sqlbody>select 1</Sqlbody><Type>A</Type><IsActive>1</IsActive><IsShowGraph>1</IsShowGraph></Counter></Counters>");
+                "<Flags /><Sqlbody>select 1</Sqlbody><Type>A</Type><IsActive>1</IsActive><IsShowGraph>1</IsShowGraph></Counter></Counters>";
             string[] times = { "01/13/2024 10:00:00", "01/13/2024 10:10:00", "01/14/2024 10:00:00", "01/14/2024 10:10:00" };
             string waits = "<WaitsLogs>", custom = "<CustomLogs>", databases = "<WaitsDBLog_DbLists><WaitsDBLog_DbList><DbName>db1</DbName></WaitsDBLog_DbList></WaitsDBLog_DbLists><WaitsDBLogs>";
             for (int i = 0; i < times.Length; i++)
@@ -251,9 +250,8 @@ namespace Zalbemex.DbTools.Tests.WaitsLogger
                 databases += "<WaitsDBLog><DT>" + times[i] + "</DT><DbName>db1</DbName><FileId>1</FileId><CPU>" + 600 * i + "</CPU><PhReads>" + 600 * i +
                     "</PhReads><PhWrites>0</PhWrites><IoStallReadMS>0</IoStallReadMS><IoStallWriteMS>0</IoStallWriteMS><IoStallMS>0</IoStallMS></WaitsDBLog>";
             }
-            io.Append(waits + "</WaitsLogs>" + custom + "</CustomLogs>" + databases + "</WaitsDBLogs></IOdata>");
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, io.ToString());
+            File.WriteAllText(file, io + waits + "</WaitsLogs>" + custom + "</CustomLogs>" + databases + "</WaitsDBLogs></IOdata>");
             HostServices.Register();
             Plugin plugin = (Plugin)new PluginFactory().CreatePluginInstanceFromFile(file);
             Control window = plugin.GetWindow();
