@@ -25,9 +25,8 @@ namespace Zalbemex.TraceAnalyzer.Parser
 			// Padding is the end-to-start span minus the length left after trimming the front. For
 			// example, "  ab" at 10..14 gives 14-10-2 = 2.
 			_padding = endPos-startPos-_value.Length;
-			// Value is rebuilt from the untrimmed input, so only trailing whitespace is removed
-			// from it.
-			_value = value.TrimEnd('\n', '\r', '\0', '\t', ' ', (char) 8);
+			// Value is trimmed at both ends; its leading whitespace is counted in the padding.
+			_value = _value.TrimEnd('\n', '\r', '\0', '\t', ' ', (char) 8);
 			_kind = kind;
 			_startPos = startPos;
 			_endPos = endPos;

@@ -1588,9 +1588,10 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
             NonCriticalExceptions.Clear();
 
             // Waits while the cancel prompt is open. CancelInstallClick creates the event and sets
-            // it once the user answers.
-            if (_cancelAutoEvent != null)
-                WaitHandle.WaitAll(new AutoResetEvent[] { _cancelAutoEvent });
+            // it once the user answers, then clears the field, so each wait reads it once.
+            AutoResetEvent cancelEvent;
+            if ((cancelEvent = _cancelAutoEvent) != null)
+                WaitHandle.WaitAll(new AutoResetEvent[] { cancelEvent });
 
             if (!DatabaseServices.IsAgentRunning(Connection))
             {
@@ -1614,8 +1615,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                 InstallLockMonitorUI(delay, killDelay, killExclusion, alertLock, alertKill, alertLockSuspend);
             }
 
-            if (_cancelAutoEvent != null)
-                WaitHandle.WaitAll(new AutoResetEvent[] { _cancelAutoEvent });
+            if ((cancelEvent = _cancelAutoEvent) != null)
+                WaitHandle.WaitAll(new AutoResetEvent[] { cancelEvent });
 
             if (monitorDeadlocks)
             {
@@ -1628,8 +1629,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                 }
             }
 
-            if (_cancelAutoEvent != null)
-                WaitHandle.WaitAll(new AutoResetEvent[] { _cancelAutoEvent });
+            if ((cancelEvent = _cancelAutoEvent) != null)
+                WaitHandle.WaitAll(new AutoResetEvent[] { cancelEvent });
 
             if ((monitorLocks || monitorDeadlocks) && Exceptions.Count == 0)
             {
@@ -1650,8 +1651,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
             }
             catch { }
 
-            if (_cancelAutoEvent != null)
-                WaitHandle.WaitAll(new AutoResetEvent[] { _cancelAutoEvent });
+            if ((cancelEvent = _cancelAutoEvent) != null)
+                WaitHandle.WaitAll(new AutoResetEvent[] { cancelEvent });
 
             ApplicationServices.ProgressForm.CloseProgressForm(DialogResult.OK);
 

@@ -120,7 +120,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                     if (deadlockLines != null)
                     {
                         DeadlockGraph graph = CreateDeadlockGraphFromLines(deadlockLines, minTime);
-                        if (graph != null)
+                        if (graph != null && graph.Time < maxTime)
                         {
                             deadlockList.Add(graph);
                         }
@@ -136,7 +136,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                     if (bWaitingForClosingSection)
                     {
                         DeadlockGraph graph = CreateDeadlockGraphFromLines(deadlockLines, minTime);
-                        if (graph != null)
+                        if (graph != null && graph.Time < maxTime)
                         {
                             deadlockList.Add(graph);
                         }

@@ -247,9 +247,9 @@ namespace  Zalbemex.DbTools.Plugins.LockLogger.LockSchema
             //convert strings
             convSrc = Regex.Replace(convSrc, @"N?'.*?'", "*");
             //convert hex
-            convSrc = Regex.Replace(convSrc, @"0x[\dA-F]+", "*");
+            convSrc = Regex.Replace(convSrc, @"\b0x[\dA-F]+", "*");
             //convert dezimal
-            convSrc = Regex.Replace(convSrc, @"\d+", "*");
+            convSrc = Regex.Replace(convSrc, @"\b\d+\b", "*");
             return convSrc;
         }
 

@@ -261,6 +261,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.DataGrid
                     toolStripDropDown.Closed += new ToolStripDropDownClosedEventHandler(this.OnFilterClosed);
                     toolStripDropDown.Closed += new ToolStripDropDownClosedEventHandler(host.Closed);
                 }
+                // Released once closed; a later click builds a new drop-down.
+                toolStripDropDown.Closed += delegate { toolStripDropDown.BeginInvoke(new MethodInvoker(toolStripDropDown.Dispose)); };
                 toolStripDropDown.BackColor = SystemColors.Control;
                 toolStripDropDown.Items.Add(eventArgs.ToolStripItem);
                 toolStripDropDown.Show(this, new Point(rect.Left, rect.Top + rect.Height));
@@ -395,12 +397,13 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.DataGrid
         }
  
         /// <summary>
-        /// The splitter is sized to the headers plus the one filter row, e.g. 23 + 22 = 45.
+        /// The splitter is sized to the headers plus the one filter row when the filter bar is
+        /// shown, e.g. 23 + 22 = 45.
         /// </summary>
         private void gridFilter_ColumnHeadersHeightChanged(object sender, EventArgs e)
         {
             int h = this.gridFilter.ColumnHeadersHeight;
-            if (this.gridFilter.Rows.Count == 1)
+            if (this._showFilterBar && this.gridFilter.Rows.Count == 1)
             {
                 h += this.gridFilter.Rows[0].Height;
             }

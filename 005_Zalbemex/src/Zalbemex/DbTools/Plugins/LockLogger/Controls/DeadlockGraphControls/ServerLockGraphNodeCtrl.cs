@@ -89,6 +89,9 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.DeadlockGraphControls
                 _node.SPID.ToString(),
                 font, Brushes.Black,
                 this.ClientRectangle, sf);
+            sf.Dispose();
+            if (font != this.Font)
+                font.Dispose();
         }
 
         private void ServerLockGraphNodeCtrl_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
