@@ -55,7 +55,8 @@ namespace Zalbemex.DbTools.Controls
 			Graphics graphics = pevent.Graphics;
 
 			//2. Set the background of the round panel
-			graphics.FillRectangle(new System.Drawing.SolidBrush(this.BackColor), new Rectangle(0, 0, this.Width, this.Height));
+			using (SolidBrush backBrush = new System.Drawing.SolidBrush(this.BackColor))
+				graphics.FillRectangle(backBrush, new Rectangle(0, 0, this.Width, this.Height));
 
 			//3. Draw the round panel
 			Point topLeft = new Point(arcLength, 0);
@@ -74,9 +75,12 @@ namespace Zalbemex.DbTools.Controls
 			Rectangle arcRect2 = new Rectangle(new Point(this.Width - arcLength * 2 -  1, 0), new Size(arcLength * 2,  this.Height));
 
 			//3A. Fill this panel
-			graphics.FillRectangle(new System.Drawing.SolidBrush(this.backgroundColor), mainRect);
-			graphics.FillEllipse(new System.Drawing.SolidBrush(this.backgroundColor), arcRect);
-			graphics.FillEllipse(new System.Drawing.SolidBrush(this.backgroundColor), arcRect2);
+			using (SolidBrush fillBrush = new System.Drawing.SolidBrush(this.backgroundColor))
+			{
+				graphics.FillRectangle(fillBrush, mainRect);
+				graphics.FillEllipse(fillBrush, arcRect);
+				graphics.FillEllipse(fillBrush, arcRect2);
+			}
 	
 			//3B. Write text
 			SizeF textSize = graphics.MeasureString(this.Text, this.Font);
@@ -89,13 +93,17 @@ namespace Zalbemex.DbTools.Controls
 				locationToDraw.X -= xShift;
 			}
 			// Disabled buttons use the system gray text color regardless of hover.
-			graphics.DrawString(this.Text, this.Font, new SolidBrush(this.Enabled?this.textColor: SystemColors.GrayText), locationToDraw);
+			using (SolidBrush textBrush = new SolidBrush(this.Enabled?this.textColor: SystemColors.GrayText))
+				graphics.DrawString(this.Text, this.Font, textBrush, locationToDraw);
 
 			//3C. Draw border
-			graphics.DrawLine(new Pen(this.borderColor, 1), topLeft, topRight);
-			graphics.DrawLine(new Pen(this.borderColor, 1), bottomLeft, bottomRight);
-			graphics.DrawArc(new Pen(this.borderColor, 1), arcRect, 90, 180);
-			graphics.DrawArc(new Pen(this.borderColor, 1), arcRect2, -90, 180);
+			using (Pen borderPen = new Pen(this.borderColor, 1))
+			{
+				graphics.DrawLine(borderPen, topLeft, topRight);
+				graphics.DrawLine(borderPen, bottomLeft, bottomRight);
+				graphics.DrawArc(borderPen, arcRect, 90, 180);
+				graphics.DrawArc(borderPen, arcRect2, -90, 180);
+			}
 			
 		}
 		#endregion APPEARANCE
@@ -108,6 +116,7 @@ namespace Zalbemex.DbTools.Controls
 			this.borderColor = Color.Blue;
 			this.textColor = Color.Blue;
 			this.Invalidate();
+			base.OnMouseEnter(e);
 		}
 		/// <summary>
 		/// Restores the same colors as the field initializers, so keep both in step.
@@ -119,6 +128,7 @@ namespace Zalbemex.DbTools.Controls
 			this.borderColor = Color.CadetBlue;
 			this.textColor = Color.Black;
 			this.Invalidate();
+			base.OnMouseLeave(e);
 		}
 		#endregion HOVER
 	}

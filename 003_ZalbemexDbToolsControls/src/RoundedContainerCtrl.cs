@@ -101,7 +101,10 @@ namespace Zalbemex.DbTools.Controls
             e.Graphics.FillPath(bodyBrush, topRect);
             e.Graphics.FillPath(bodyBrush2, bottomRect);
             // The outline is stroked last, so it stays visible over both fills.
-            e.Graphics.DrawPath(new Pen(_borderColor), rndRectPath);
+            using (Pen borderPen = new Pen(_borderColor))
+                e.Graphics.DrawPath(borderPen, rndRectPath);
+            rndRectPath.Dispose(); shadowRect.Dispose(); topRect.Dispose(); bottomRect.Dispose();
+            mx.Dispose(); bodyBrush.Dispose(); bodyBrush2.Dispose();
 
         }
 
@@ -112,7 +115,7 @@ namespace Zalbemex.DbTools.Controls
         }
 
 
-        [DefaultValue("LightGray")]
+        [DefaultValue(typeof(Color), "LightGray")]
         public System.Drawing.Color RoundedRegionBackColor
         {
             get
@@ -127,7 +130,7 @@ namespace Zalbemex.DbTools.Controls
             }
         }
 
-        [DefaultValue("White")]
+        [DefaultValue(typeof(Color), "White")]
         public System.Drawing.Color RoundedRegionBackColorGradientEnd
         {
             get
@@ -142,7 +145,7 @@ namespace Zalbemex.DbTools.Controls
         }
 
 
-        [DefaultValue("Black")]
+        [DefaultValue(typeof(Color), "Black")]
         public System.Drawing.Color RoundedRegionBorderColor
         {
             get

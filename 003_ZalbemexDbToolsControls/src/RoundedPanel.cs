@@ -34,39 +34,42 @@ namespace Zalbemex.DbTools.Controls
 		bool isHover = false;
 		protected override void OnPaint(PaintEventArgs pevent)
 		{			
-			// Every shape below is laid out in the clip rectangle, not the client area. It spans
-			// the full panel only when the whole panel is repainted, as the hover Invalidate()
-			// calls request.
+			// Every shape below is laid out in the client area, so a partial repaint redraws
+			// its strip of the full panel.
 			Graphics graphics = pevent.Graphics;
 			
 			//2. Set the background of the round panel
-			graphics.FillRectangle(new System.Drawing.SolidBrush(this.BackColor), pevent.ClipRectangle);
+			using (SolidBrush backBrush = new System.Drawing.SolidBrush(this.BackColor))
+				graphics.FillRectangle(backBrush, pevent.ClipRectangle);
 
 			//3. Draw the round panel
-			Point topLeft = new Point(pevent.ClipRectangle.X + arcLength, pevent.ClipRectangle.Y);
-			Point topRight = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y);
-			Point bottomLeft = new Point(pevent.ClipRectangle.X + arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
-			Point bottomRight= new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
+			Point topLeft = new Point(this.ClientRectangle.X + arcLength, this.ClientRectangle.Y);
+			Point topRight = new Point(this.ClientRectangle.X + this.ClientRectangle.Width - arcLength, this.ClientRectangle.Y);
+			Point bottomLeft = new Point(this.ClientRectangle.X + arcLength, this.ClientRectangle.Y + this.ClientRectangle.Height - 1);
+			Point bottomRight= new Point(this.ClientRectangle.X + this.ClientRectangle.Width - arcLength, this.ClientRectangle.Y + this.ClientRectangle.Height - 1);
 			
 
 			Rectangle mainRect = new Rectangle();
 			mainRect.Location = topLeft;
-			mainRect.Width = pevent.ClipRectangle.Width - arcLength * 2;
-			mainRect.Height = pevent.ClipRectangle.Height;
-			// For a clip 200 wide at x 0, the middle spans x 21 to 179 and the 42-wide end
+			mainRect.Width = this.ClientRectangle.Width - arcLength * 2;
+			mainRect.Height = this.ClientRectangle.Height;
+			// For a panel 200 wide, the middle spans x 21 to 179 and the 42-wide end
 			// ellipses start at x 1 and 157.
-			Rectangle arcRect = new Rectangle(new Point(pevent.ClipRectangle.X + 1, pevent.ClipRectangle.Y), new Size(arcLength * 2,  pevent.ClipRectangle.Height));
+			Rectangle arcRect = new Rectangle(new Point(this.ClientRectangle.X + 1, this.ClientRectangle.Y), new Size(arcLength * 2,  this.ClientRectangle.Height));
 
-			Rectangle arcRect2 = new Rectangle(new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength * 2 - 1, pevent.ClipRectangle.Y), new Size(arcLength * 2,  pevent.ClipRectangle.Height));
+			Rectangle arcRect2 = new Rectangle(new Point(this.ClientRectangle.X + this.ClientRectangle.Width - arcLength * 2 - 1, this.ClientRectangle.Y), new Size(arcLength * 2,  this.ClientRectangle.Height));
 
 			//3A. Fill this panel
-			graphics.FillRectangle(new System.Drawing.SolidBrush(this.backgroundColor), mainRect);
-			graphics.FillEllipse(new System.Drawing.SolidBrush(this.backgroundColor), arcRect);
-			graphics.FillEllipse(new System.Drawing.SolidBrush(this.backgroundColor), arcRect2);
+			using (SolidBrush fillBrush = new System.Drawing.SolidBrush(this.backgroundColor))
+			{
+				graphics.FillRectangle(fillBrush, mainRect);
+				graphics.FillEllipse(fillBrush, arcRect);
+				graphics.FillEllipse(fillBrush, arcRect2);
+			}
 	
 			//3B. Write text
 			SizeF textSize = graphics.MeasureString(this.Text, this.Font);
-			PointF locationToDraw = new PointF(pevent.ClipRectangle.Location.X + (pevent.ClipRectangle.Width - textSize.Width)/2, pevent.ClipRectangle.Location.Y + (pevent.ClipRectangle.Height - textSize.Height)/2);
+			PointF locationToDraw = new PointF(this.ClientRectangle.Location.X + (this.ClientRectangle.Width - textSize.Width)/2, this.ClientRectangle.Location.Y + (this.ClientRectangle.Height - textSize.Height)/2);
 
 			if(isHover)
 			{
@@ -74,13 +77,17 @@ namespace Zalbemex.DbTools.Controls
 				locationToDraw.X -= xShift;
 			}
 			// Unlike RoundedButton, the text color does not change when disabled.
-			graphics.DrawString(this.Text, this.Font, new SolidBrush(this.textColor), locationToDraw);
+			using (SolidBrush textBrush = new SolidBrush(this.textColor))
+				graphics.DrawString(this.Text, this.Font, textBrush, locationToDraw);
 
 			//3C. Draw border
-			graphics.DrawLine(new Pen(this.borderColor, 1), topLeft, topRight);
-			graphics.DrawLine(new Pen(this.borderColor, 1), bottomLeft, bottomRight);
-			graphics.DrawArc(new Pen(this.borderColor, 1), arcRect, 90, 180);
-			graphics.DrawArc(new Pen(this.borderColor, 1), arcRect2, -90, 180);
+			using (Pen borderPen = new Pen(this.borderColor, 1))
+			{
+				graphics.DrawLine(borderPen, topLeft, topRight);
+				graphics.DrawLine(borderPen, bottomLeft, bottomRight);
+				graphics.DrawArc(borderPen, arcRect, 90, 180);
+				graphics.DrawArc(borderPen, arcRect2, -90, 180);
+			}
 			
 		}
 		#endregion APPEARANCE
@@ -93,6 +100,7 @@ namespace Zalbemex.DbTools.Controls
 			this.borderColor = Color.Blue;
 			this.textColor = Color.Blue;
 			this.Invalidate();
+			base.OnMouseEnter(e);
 		}
 		/// <summary>
 		/// Restores the field initializer colors, so keep both in step.
@@ -104,6 +112,7 @@ namespace Zalbemex.DbTools.Controls
 			this.borderColor = Color.CadetBlue;
 			this.textColor = Color.Black;
 			this.Invalidate();
+			base.OnMouseLeave(e);
 		}
 		#endregion HOVER	
 	}

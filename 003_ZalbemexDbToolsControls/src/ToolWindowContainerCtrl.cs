@@ -102,8 +102,8 @@ namespace Zalbemex.DbTools.Controls
                 this.OnAutoHide();
                 // After OnAutoHide re-docks the control, Parent is the SplitterPanel and
                 // Parent.Parent is its SplitContainer. If no SplitterPanel was ever recorded, the
-                // parent chain is different, the cast gives null and the method returns early.
-                SplitContainer split = Parent.Parent as SplitContainer;
+                // parent chain is different or missing, the cast gives null and the method returns early.
+                SplitContainer split = Parent?.Parent as SplitContainer;
                 if (split == null)
                 {
                     // Returning here skips OnToolWindowVisibleChanged(false).

@@ -87,6 +87,7 @@ namespace Zalbemex.DbTools.Controls
                 {
                     components.Dispose();
                 }
+                _itemsMenu.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -292,6 +293,8 @@ namespace Zalbemex.DbTools.Controls
             {
                 // The menu is rebuilt on every click so that it lists the current pages in
                 // collection order. Each item carries its page in Tag.
+                for (int n = _itemsMenu.Items.Count - 1; n >= 0; n--)
+                    _itemsMenu.Items[n].Dispose();
                 _itemsMenu.Items.Clear();
                 for(int n=0; n<TabPages.Count; n++)
                 {

@@ -117,6 +117,7 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 
                 rectBorder.Width = length;
                 e.Graphics.FillRectangle(gradBrush1, rectBorder);
+                gradBrush1.Dispose();
 
                 // With Handled set, the grid paints nothing more, so the border and content are
                 // drawn here over the bar.

@@ -119,7 +119,8 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 						  cellStyle, advancedBorderStyle, paintParts);
 					RectangleF rect = new RectangleF(cellAdjustedBounds.X, cellAdjustedBounds.Y,
 													   cellAdjustedBounds.Width, cellAdjustedBounds.Height);
-					graphics.DrawString(formattedValue.ToString(), cellStyle.Font, new SolidBrush(cellStyle.ForeColor), rect);
+					using (SolidBrush textBrush = new SolidBrush(cellStyle.ForeColor))
+						graphics.DrawString(formattedValue.ToString(), cellStyle.Font, textBrush, rect);
 				}
 				else
 				{
@@ -142,15 +143,13 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 					// visible.
 					Rectangle rect1 = new Rectangle(cellBounds.Right - this.Column.ButtonWidth - 2,
 						cellBounds.Y, this.Column.ButtonWidth + 2, cellBounds.Height - 1);
-					if (this.DataGridView.Rows[rowIndex].Selected)
-						graphics.FillRectangle(new SolidBrush(cellStyle.SelectionBackColor), rect1);
-					else graphics.FillRectangle(new SolidBrush(cellStyle.BackColor), rect1);
+					using (SolidBrush backBrush = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+						graphics.FillRectangle(backBrush, rect1);
 					if (_expandMark != CellExpandMark.None)
 					{
 						Rectangle rect4 = new Rectangle(cellBounds.Left, cellBounds.Y, 16, cellBounds.Height - 1);
-						if (this.DataGridView.Rows[rowIndex].Selected)
-							graphics.FillRectangle(new SolidBrush(cellStyle.SelectionBackColor), rect4);
-						else graphics.FillRectangle(new SolidBrush(cellStyle.BackColor), rect4);
+						using (SolidBrush backBrush = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+							graphics.FillRectangle(backBrush, rect4);
 					}
 					// Paint outside border
 					graphics.DrawLine(PEN, rect1.Right - 1, rect1.Top, rect1.Right - 1, rect1.Bottom);
@@ -192,6 +191,7 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 						int yMargin = (cellBounds.Height - textSize.Height) / 2;
 						StringFormat formatter = new StringFormat();
 						graphics.DrawString(EffectiveButtonText, cellStyle.Font, SystemBrushes.ControlText, buttonRect.Left + xMargin, cellBounds.Top + yMargin);
+						formatter.Dispose();
 					}
 				}
 				if (_expandMark != CellExpandMark.None)
@@ -205,9 +205,8 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 					else
 						rect2.Height -= 1;
 					// Paint background
-					if (this.DataGridView.Rows[rowIndex].Selected)
-						graphics.FillRectangle(new SolidBrush(cellStyle.SelectionBackColor), rect2);
-					else graphics.FillRectangle(new SolidBrush(cellStyle.BackColor), rect2);
+					using (SolidBrush backBrush = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+						graphics.FillRectangle(backBrush, rect2);
 					// Draw Lines
 
 					graphics.DrawLine(PEN, rect2.X, rect2.Bottom, rect2.X + 16, rect2.Bottom);
@@ -222,6 +221,7 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 						graphics.DrawImage(_collapsedImage, cellBounds.X + 1, y + 3);
 					#endregion
 				}
+				PEN.Dispose();
 				#endregion
 			}
 			else
@@ -366,10 +366,10 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 			Point cursorPoint = Control.MousePosition;
 			Rectangle rectOfCellInDisplay = this.DataGridView.GetCellDisplayRectangle(this.ColumnIndex, this.RowIndex, true);
 			Point cursorPointInCell = this.DataGridView.PointToClient(cursorPoint);
-			// The cursor is tested in grid client coordinates, not relative to the cell.
-			Point cursorPointInDisplay = new Point(cursorPointInCell.X + rectOfCellInDisplay.Left, cursorPointInCell.Y + rectOfCellInDisplay.Top);
+			// The cursor is tested relative to the cell, as PointInsideButton expects.
+			Point cursorPointInDisplay = new Point(cursorPointInCell.X - rectOfCellInDisplay.Left, cursorPointInCell.Y - rectOfCellInDisplay.Top);
 			
-			if (PointInsideButton(cursorPointInCell))
+			if (PointInsideButton(cursorPointInDisplay))
 			{
 
 				return this.ButtonToolTip;

@@ -76,8 +76,8 @@ namespace Zalbemex.DbTools.Controls.ExplorerBar
 				// nothing is drawn.
 				if ((m.LParam.ToInt32() & 2) == 2) // non-client area requested
 				{
-					// The list box borrows the ListView theme class for its border.
-					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.ListView);
+					// The list box borrows the Edit theme class for its border.
+					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.Edit);
 					if (hTheme != IntPtr.Zero)  {						
 						int Part = (int)BORDERPARTS.BP_BORDER;
 						int State = (int)BORDERSTATES.BSS_NORMAL;							

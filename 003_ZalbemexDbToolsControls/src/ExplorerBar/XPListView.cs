@@ -76,7 +76,7 @@ namespace Zalbemex.DbTools.Controls.ExplorerBar
 				// nothing is drawn.
 				if ((m.LParam.ToInt32() & 2) == 2) // non-client area requested
 				{
-					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.ListView);
+					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.Edit);
 					if (hTheme != IntPtr.Zero)  {						
 						int Part = (int)BORDERPARTS.BP_BORDER;
 						int State = (int)BORDERSTATES.BSS_NORMAL;							

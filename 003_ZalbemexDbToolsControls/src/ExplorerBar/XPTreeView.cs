@@ -76,8 +76,8 @@ namespace Zalbemex.DbTools.Controls.ExplorerBar
 				// nothing is drawn.
 				if ((m.LParam.ToInt32() & 2) == 2) // non-client area requested
 				{
-					// The tree view uses its own theme class.
-					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.TreeView);
+					// The tree view theme class has no border part, so the Edit class draws it.
+					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.Edit);
 					if (hTheme != IntPtr.Zero)  {						
 						int Part = (int)BORDERPARTS.BP_BORDER;
 						int State = (int)BORDERSTATES.BSS_NORMAL;							

@@ -66,6 +66,8 @@ namespace Zalbemex.DbTools.Controls.GraphControl
                     selectedNodeSPID = (int)selectedNode.Properties["SPID"];                 
             }
  
+            for (int i = this.panelDraw.Controls.Count - 1; i >= 0; i--)
+                this.panelDraw.Controls[i].Dispose();
             this.panelDraw.Controls.Clear();
             this.propertyGridCtrl1.Clear();
 

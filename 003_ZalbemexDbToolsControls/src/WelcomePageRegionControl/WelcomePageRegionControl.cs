@@ -87,20 +87,28 @@ namespace Zalbemex.DbTools.Controls.WelcomePageRegionControl
             gp4.AddLine(width, h + r + _topRegionHeight, width, r + h);
             #endregion
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            // The brushes, pens, font and paths created here are never disposed.
-            e.Graphics.FillPath(new SolidBrush(_regionColor), gp1);
-            e.Graphics.FillPath(new SolidBrush(_topRegionColor), gp4);
-            e.Graphics.FillPath(new SolidBrush(_titleBackColor), gp2);
-            e.Graphics.FillPath(new SolidBrush(_titleBackColor), gp3);
-            e.Graphics.DrawPath(new Pen(_boundColor), gp1);
+            // The brushes, pen, font and paths created here are disposed once drawn.
+            using (SolidBrush regionBrush = new SolidBrush(_regionColor))
+                e.Graphics.FillPath(regionBrush, gp1);
+            using (SolidBrush topRegionBrush = new SolidBrush(_topRegionColor))
+                e.Graphics.FillPath(topRegionBrush, gp4);
+            using (SolidBrush titleBrush = new SolidBrush(_titleBackColor))
+            {
+                e.Graphics.FillPath(titleBrush, gp2);
+                e.Graphics.FillPath(titleBrush, gp3);
+            }
+            using (Pen boundPen = new Pen(_boundColor))
+                e.Graphics.DrawPath(boundPen, gp1);
             // The caption is drawn at x 15 and y 5, which is r and r minus 10, inside the title
             // bar.
-            e.Graphics.DrawString(_text, new Font(this.Font, FontStyle.Bold), Brushes.White, r, r - 10);
+            using (Font titleFont = new Font(this.Font, FontStyle.Bold))
+                e.Graphics.DrawString(_text, titleFont, Brushes.White, r, r - 10);
+            gp1.Dispose(); gp2.Dispose(); gp3.Dispose(); gp4.Dispose();
         }
         /// <summary>
         /// Get the set the color of region's border
         /// </summary>
-        [System.ComponentModel.DefaultValue("MidnightBlue")]
+        [System.ComponentModel.DefaultValue(typeof(Color), "MidnightBlue")]
         public Color BoundaryColor
         {
             get { return _boundColor; }
@@ -111,7 +119,7 @@ namespace Zalbemex.DbTools.Controls.WelcomePageRegionControl
         /// <summary>
         /// Get/Set the color of back-ground of title
         /// </summary>
-        [System.ComponentModel.DefaultValue("RoyalBlue")]
+        [System.ComponentModel.DefaultValue(typeof(Color), "RoyalBlue")]
         public Color TitleBackColor
         {
             get { return _titleBackColor; }

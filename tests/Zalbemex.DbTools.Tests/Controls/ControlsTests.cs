@@ -153,6 +153,48 @@ namespace Zalbemex.DbTools.Tests.Controls
                     Assert.Equal(left - 15, nb.Left);
                     Call(bar, typeof(ScrollBar), "OnScroll", new ScrollEventArgs(ScrollEventType.ThumbTrack, value + 1));
                     Assert.Equal(left - 5, nb.Left);
+
+                    // Refreshing replaces the node controls and disposes the old ones.
+                    ctrl.RefreshData();
+                    Assert.All(nodes, n => Assert.True(n.IsDisposed));
+                    Assert.Equal(3, ctrl.panelDraw.Controls.Count);
+                }
+            });
+        }
+
+        [Fact]
+        public void RoundedButtonAndPanel_RaiseMouseEnterAndLeave()
+        {
+            Run(() =>
+            {
+                foreach (Control c in new Control[] { new RoundedButton(), new RoundedPanel() })
+                {
+                    List<string> raised = new List<string>();
+                    c.MouseEnter += (s, e) => raised.Add("enter");
+                    c.MouseLeave += (s, e) => raised.Add("leave");
+                    Call(c, c.GetType(), "OnMouseEnter", EventArgs.Empty);
+                    Call(c, c.GetType(), "OnMouseLeave", EventArgs.Empty);
+                    Assert.Equal(new[] { "enter", "leave" }, raised);
+                }
+            });
+        }
+
+        [Fact]
+        public void RoundedPanel_PartialRepaintDrawsItsStripOfTheWholePanel()
+        {
+            Run(() =>
+            {
+                RoundedPanel panel = new RoundedPanel();
+                panel.Size = new Size(200, 100);
+                using (Bitmap bmp = new Bitmap(200, 100))
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    // A strip across the middle: it lies inside the panel's filled body.
+                    Rectangle clip = new Rectangle(0, 40, 200, 20);
+                    g.SetClip(clip);
+                    Call(panel, typeof(RoundedPanel), "OnPaint", new PaintEventArgs(g, clip));
+                    Assert.Equal(Color.WhiteSmoke.ToArgb(), bmp.GetPixel(100, 40).ToArgb());
+                    Assert.Equal(Color.WhiteSmoke.ToArgb(), bmp.GetPixel(100, 59).ToArgb());
                 }
             });
         }
