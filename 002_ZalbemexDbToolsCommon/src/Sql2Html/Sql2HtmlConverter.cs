@@ -403,6 +403,10 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 			{
 				runStringSearch=false;
 				int keyIndex1 = code.IndexOf(BeginStringConst, indexer);
+				// A quote inside a comment opens no literal; the search goes on after the comment.
+				foreach (int[] comment in comments)
+					if (keyIndex1 > comment[0] && keyIndex1 < comment[1])
+						keyIndex1 = code.IndexOf(BeginStringConst, comment[1]);
 				if(keyIndex1>-1)
 				{
 					bool run=true;
@@ -444,8 +448,9 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 			int comCounter = 0;
 			int stringCounter = 0;
 			// Walks comments and literals together in start order. Whichever range starts first
-			// drops the ranges of the other kind that lie inside it, so a quote within a comment,
-			// or a comment marker within a literal, is not highlighted.
+			// drops the ranges of the other kind that lie inside it (a comment already when it starts
+			// inside a literal), so a quote within a comment, or a comment marker within a literal,
+			// is not highlighted.
 			while(true)
 			{
 				if (stringCounter == stringFinds.Count || comCounter == comments.Count)
@@ -474,7 +479,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 					int end = stringFinds[stringCounter][1];
 					while (j < comments.Count)
 					{
-						if (comments[j][0] > start && comments[j][1] < end)
+						if (comments[j][0] > start && comments[j][0] < end)
 							comments.RemoveAt(j);
 						else
 							j++;
@@ -655,7 +660,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 
 				for (int j = 0; j < procFinds.Count; j++)
 				{
-					if (procFinds[j][0]+opentagshift > newCode.Length)
+					if (procFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						procFinds[j][0] += opentagshift;
 						procFinds[j][1] += opentagshift;
@@ -663,7 +668,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < stringFinds.Count; j++)
 				{
-					if (stringFinds[j][0]+opentagshift > newCode.Length)
+					if (stringFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						stringFinds[j][0] += opentagshift;
 						stringFinds[j][1] += opentagshift;
@@ -671,7 +676,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < keywordFinds.Count; j++)
 				{
-					if (keywordFinds[j][0]+opentagshift > newCode.Length)
+					if (keywordFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						keywordFinds[j][0] += opentagshift;
 						keywordFinds[j][1] += opentagshift;
@@ -679,7 +684,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < variableFinds.Count; j++)
 				{
-					if (variableFinds[j][0]+opentagshift > newCode.Length)
+					if (variableFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						variableFinds[j][0] += opentagshift;
 						variableFinds[j][1] += opentagshift;
@@ -713,7 +718,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				int opentagshift = endtagString.Length + begintagString.Length;
 				for (int j = 0; j < procFinds.Count; j++)
 				{
-					if (procFinds[j][0]+opentagshift > newCode.Length)
+					if (procFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						procFinds[j][0] += opentagshift;
 						procFinds[j][1] += opentagshift;
@@ -721,7 +726,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < keywordFinds.Count; j++)
 				{
-					if (keywordFinds[j][0]+opentagshift > newCode.Length)
+					if (keywordFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						keywordFinds[j][0] += opentagshift;
 						keywordFinds[j][1] += opentagshift;
@@ -729,7 +734,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < variableFinds.Count; j++)
 				{
-					if (variableFinds[j][0]+opentagshift > newCode.Length)
+					if (variableFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						variableFinds[j][0] += opentagshift;
 						variableFinds[j][1] += opentagshift;
@@ -765,7 +770,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				int opentagshift = endtagString.Length + begintagString.Length;
 				for (int j = 0; j < keywordFinds.Count; j++)
 				{
-					if (keywordFinds[j][0]+opentagshift > newCode.Length)
+					if (keywordFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						keywordFinds[j][0] += opentagshift;
 						keywordFinds[j][1] += opentagshift;
@@ -773,7 +778,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				}
 				for (int j = 0; j < variableFinds.Count; j++)
 				{
-					if (variableFinds[j][0]+opentagshift > newCode.Length)
+					if (variableFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						variableFinds[j][0] += opentagshift;
 						variableFinds[j][1] += opentagshift;
@@ -805,7 +810,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				int opentagshift = endtagString.Length + begintagString.Length;
 				for (int j = 0; j < variableFinds.Count; j++)
 				{
-					if (variableFinds[j][0]+opentagshift > newCode.Length)
+					if (variableFinds[j][0]+opentagshift >= newCode.Length)
 					{
 						variableFinds[j][0] += opentagshift;
 						variableFinds[j][1] += opentagshift;
