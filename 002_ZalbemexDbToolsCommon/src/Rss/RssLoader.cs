@@ -39,9 +39,9 @@ namespace Zalbemex.DbTools.Common.Rss
 	
 		private void SetText(object sender, TextEventArgs e)
 		{
-			// The text is HTML-decoded before display, so escaped markup in the message renders as
-			// markup.
-			_browser.DocumentText = "<html>" + HttpUtility.HtmlDecode(e.Message) + "</html>";
+			// The text is shown as given: the stylesheet's output is HTML already, and escaped text
+			// in it stays text.
+			_browser.DocumentText = "<html>" + e.Message + "</html>";
 		}
 
 	    public void Init(WebBrowser browserControl)
@@ -51,15 +51,24 @@ namespace Zalbemex.DbTools.Common.Rss
 			// if cache exists, show the cache first...
 			if(CacheExists == true)
 			{
-				_browser.DocumentText = GetHtmlFromCache();			
+				// A damaged cache is passed over; the download below writes it anew.
+				try
+				{
+					_browser.DocumentText = GetHtmlFromCache();			
+				}
+				catch(XmlException)
+				{
+					ShowText("Loading...");
+				}
 			}
 			else
 			{
 				ShowText("Loading...");
 			}
 			// The download runs off the UI thread; ShowText marshals the result back through
-			// Invoke.
+			// Invoke. A background thread does not keep the application from closing.
 			Thread t = new Thread(new ThreadStart(LoadLatestRss));
+			t.IsBackground = true;
 			t.Start();
 		}
 		private void LoadLatestRss()
@@ -72,14 +81,23 @@ namespace Zalbemex.DbTools.Common.Rss
 				Stream objRSslStream;
 
 				objRequest = WebRequest.Create(objRSSUri);
-				objRSslStream = objRequest.GetResponse().GetResponseStream();
+				WebResponse objResponse = objRequest.GetResponse();
+				objRSslStream = objResponse.GetResponseStream();
 
 				XmlDocument objRSSXMLDoc = new XmlDocument();
 				// A null resolver stops the document from fetching external DTDs or entities while
 				// loading.
 				objRSSXMLDoc.XmlResolver = null;
-				objRSSXMLDoc.Load(objRSslStream);
-				objRSslStream.Close();
+				try
+				{
+					objRSSXMLDoc.Load(objRSslStream);
+				}
+				finally
+				{
+					// The stream and the response are released also when Load throws.
+					objRSslStream.Close();
+					objResponse.Close();
+				}
 
 				try
 				{
@@ -98,7 +116,7 @@ namespace Zalbemex.DbTools.Common.Rss
 				{
 					ShowText("Could not connect to feed-host.example." + Environment.NewLine 
 					+ Environment.NewLine 
-					+ e.Message);
+					+ HttpUtility.HtmlEncode(e.Message));
 				}
 			}
 
