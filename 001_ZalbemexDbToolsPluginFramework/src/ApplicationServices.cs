@@ -50,12 +50,14 @@ namespace Zalbemex.DbTools.Plugin.Framework
                 foreach (Type iface in ifaces)
                 {
                     // Interfaces are matched by simple name only, so their namespace and assembly
-                    // are not compared.
-                    if (iface.Name == type.Name)
+                    // are not compared. Abstract types and interfaces are passed over, and the first
+                    // implementing type found serves.
+                    if (iface.Name == type.Name && !tp.IsAbstract)
                     {
                         // The implementing type must have a public parameterless constructor.
                         object instance = Activator.CreateInstance(tp);
                         _foundServices.Add(type, instance);
+                        return instance;
                     }
                 }
             }

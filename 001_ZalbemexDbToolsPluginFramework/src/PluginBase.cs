@@ -86,6 +86,9 @@ namespace Zalbemex.DbTools.Plugin.Framework
 
                 if (_connection != null)
                 {
+                    // The connection opened for the previous value is closed before it is replaced.
+                    if (_sqlConn != null)
+                        _sqlConn.Close();
                     if (_connection.ServerType == ServerType.SQL_Server)
                     {
                         // Getting DatabaseServices may throw ApplicationException here, after

@@ -91,12 +91,15 @@ namespace Zalbemex.DbTools.Plugin.Framework
             Type pluginType = null;
             byte[] publicKey = null;
             Assembly asm = null;
+            Type[] types = null;
 
             try
             {
-                 // Files that fail to load, such as native DLLs, are skipped without any report.
+                 // Files that fail to load, such as native DLLs or assemblies whose types need a
+                 // missing assembly, are skipped without any report.
                  asm = Assembly.LoadFrom(Path.Combine(_currentPath, pluginName));
                 publicKey = asm.GetName().GetPublicKey();
+                types = asm.GetExportedTypes();
             }
             catch
             {
@@ -104,7 +107,6 @@ namespace Zalbemex.DbTools.Plugin.Framework
             }
 
             #region Create the plugin factory location and create one.
-            Type[] types = asm.GetExportedTypes();
 
             for (int i = 0; i < types.Length; i++)
             {
@@ -128,8 +130,10 @@ namespace Zalbemex.DbTools.Plugin.Framework
             if (pluginType != null)
             {
                 IPluginFactory fact = Activator.CreateInstance(pluginType) as IPluginFactory;
-                // Add throws on a repeated PluginId before the factory reaches _factories, so the
-                // two collections stay in step.
+                // A repeated PluginId keeps the factory loaded first, so the two collections stay
+                // in step.
+                if (_plugins.ContainsKey(fact.PluginId))
+                    return;
                 _plugins.Add(fact.PluginId, fact);
                 _factories.Add(fact);
             }

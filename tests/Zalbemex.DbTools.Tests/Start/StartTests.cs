@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -47,6 +48,27 @@ namespace Zalbemex.DbTools.Tests.Start
                     Assert.True(commands.Contains(factory.FileCommandNameOpenFile) || commands.Contains(server), factory.PluginName);
                 }
             }
+        }
+
+        /// <summary>
+        /// A dll whose types need a missing assembly is passed over, and the next plug-in still loads.
+        /// </summary>
+        [Fact]
+        public void LoaderPassesOverADllWithAMissingDependency()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string missing = Path.Combine(dir, "Missing.dll"), broken = Path.Combine(dir, "Broken.dll");
+            Microsoft.CSharp.CSharpCodeProvider compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            compiler.CompileAssemblyFromSource(new CompilerParameters(new string[0], missing), "public class Gone { }");
+            compiler.CompileAssemblyFromSource(new CompilerParameters(new[] { missing }, broken), "public class Left : Gone { }");
+            File.Delete(missing);
+
+            PluginLoader loader = new PluginLoader("none.dll");
+            loader.AddPluginAssembly(broken);
+            loader.AddPluginAssembly("Zalbemex.DbTools.Plugins.LockLogger.dll");
+            Assert.Single(loader.PluginFactories);
+            Directory.Delete(dir, true);
         }
 
         /// <summary>
