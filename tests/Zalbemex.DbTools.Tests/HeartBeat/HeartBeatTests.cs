@@ -2,6 +2,7 @@ extern alias HeartBeat;
 
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -56,6 +57,22 @@ namespace Zalbemex.DbTools.Tests.HeartBeat
             Assert.Equal(new double[] { 100, 300, 100 }, rates.Select(r => r.CPU).ToArray());
             Assert.Equal(t.AddSeconds(3), rates[0].DT);
             Assert.Equal(1000, raw[0].CPU);           // the held samples keep their totals
+        }
+
+        [Fact]
+        public void PerfmonColumnThatStaysAtZeroIsNotScaled()
+        {
+            DataTable schema = new DataTable();
+            schema.Columns.Add("ColumnName");
+            foreach (string name in new[] { "Time", "small", "large", "zero" })
+                schema.Rows.Add(name);
+            PerfmonData data = new PerfmonData(schema);
+            data.Data.Rows.Add(DateTime.Now, 5d, 12000d, 0d);
+
+            data.Normalization();
+
+            Assert.Equal(1000, data.GetNormalizeCoeff("large"));
+            Assert.Equal(1, data.GetNormalizeCoeff("zero"));
         }
 
         [Fact]

@@ -211,6 +211,93 @@ namespace Zalbemex.DbTools.Tests.WaitsLogger
         }
 
         [Fact]
+        public void QueryStats_CacheHitsChartTheRatio()
+        {
+            QueryStatDataCollection data = Load().GetQueryStatData(Min, Max);
+            QueryStatData query = data.GetFirstQueryStatById("AB|CD|0|-1");
+            query.TotalLogicalReads = 50;
+            query.TotalPhysicalReads = 5;
+            QueryStatDataCollection.CurrentColumn = QueryStatDataCollection.DataColumnNames.CacheHits;
+            try
+            {
+                Assert.Equal(10, (double)data.GetGraphData()[0]["AB|CD|0|-1"], 6);
+            }
+            finally
+            {
+                QueryStatDataCollection.CurrentColumn = QueryStatDataCollection.DataColumnNames.TotalWorkerTime;
+            }
+        }
+
+        [Fact]
+        public void CustomData_PerHour_ScalesEachRowOnce_WhenTheFilterHidesTheFirst()
+        {
+            bool normalize = WaitsLoggerSettings.Default.NormalizeToHour;
+            WaitsLoggerSettings.Default.NormalizeToHour = true;
+            try
+            {
+                CustomData data = ReadCustomData(Load());
+                data.FilterData(Page3_GridViewCtrl.GraphType.gtHours, (dt, checkHours) => dt.Minute > 10);
+                // Samples 10 minutes apart: six to the hour.
+                Assert.Equal(2, data.Data.Count);
+                Assert.Equal(3 * 6, Cell(data, 0, "1"), 6);
+                Assert.Equal(4 * 6, Cell(data, 1, "1"), 6);
+            }
+            finally
+            {
+                WaitsLoggerSettings.Default.NormalizeToHour = normalize;
+            }
+        }
+
+        [Fact]
+        public void CustomData_AGroupThatStaysAtZeroIsNotScaled()
+        {
+            CustomData data = ReadCustomData(Load());
+            foreach (DataRowView row in data.Data)
+                row.Row["3"] = 0d;
+            data.ConvertGraphDataPlainView((dt, checkHours) => true);
+            Assert.Equal(1, data.GetNormalizeCoeff(3));
+        }
+
+        [Fact]
+        public void PerfmonCsv_TimeOnlyLog_TakesTheGivenFormat_AndCountsMidnights()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "\"Time\",\"Value\"\r\n\"11:00:00 PM\",\"1\"\r\n\"23:30:00\",\"2\"\r\n\"12:10:00 AM\",\"3\"\r\n");
+            try
+            {
+                int asked = 0;
+                CsvFileReader2 reader = new CsvFileReader2();
+                reader.DateTimeFormatRequired += delegate(object sender, TextEventArgs e)
+                {
+                    // Asked again for the same value: the given format was not used.
+                    e.Cancel = asked++ > 0;
+                    e.Message = "HH:mm:ss";
+                };
+                reader.Open(file, "MM/dd/yyyy HH:mm:ss.fff");
+                Assert.True(reader.Read());
+                DateTime day = reader.GetDateTime(0).Date;
+                Assert.True(reader.Read());
+                Assert.Equal(day.AddHours(23.5), reader.GetDateTime(0));
+                Assert.True(reader.Read());
+                Assert.Equal(day.AddDays(1).AddMinutes(10), reader.GetDateTime(0));
+                Assert.Equal(1, reader.DaysAdded);
+                reader.Close();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void LogDateTimeParser_OptionalFractionDigits()
+        {
+            DateTime dt;
+            Assert.True(LogDateTimeParser.Parse("15.01.2024 10:00:15.5", "dd.MM.yyyy HH:mm:ss.FFFFFFF", out dt));
+            Assert.Equal(new DateTime(2024, 1, 15, 10, 0, 15, 500), dt);
+        }
+
+        [Fact]
         public void OpenFile_ThroughTheFactory_ShowsTheWaitsChart()
         {
             HostServices.Register();

@@ -89,7 +89,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
       _normalizeCoeff = new Dictionary<int, long>();
       for (int j = 1; j < _data.Columns.Count; j++)
       {
-        if (double.IsNaN(_maxValues[j]))
+        if (double.IsNaN(_maxValues[j]) || _maxValues[j] == 0)
         {
           _normalizeCoeff[j] = 1;
         }

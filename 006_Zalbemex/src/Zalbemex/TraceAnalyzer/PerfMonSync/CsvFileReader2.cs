@@ -37,7 +37,7 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
             _reader = new StreamReader(_fs, Encoding.Default);
 
             //Line #1 has column names
-            string s = _reader.ReadLine().Trim();
+            string s = (_reader.ReadLine() ?? string.Empty).Trim();
             //Set the schema for reading values by DB functions (schema is similar to DataReader.GetSchemaTable() result
             StringBuilder sb = new StringBuilder();
             // Commas inside quotes (decimal commas of PerfMon logs) do not split.
@@ -141,17 +141,21 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
                 {
                     // Time-only values carry no date, so each is shifted by the days counted so
                     // far; a time earlier than the last one is taken as a midnight rollover.
-                    // Example: 11:59:58 PM followed by 12:00:03 AM adds one day.
+                    // Example: 11:59:58 PM followed by 12:00:03 AM adds one day. A pattern given
+                    // by DateTimeFormatRequired is tried after the 12-hour time.
                     if (_onlyTime)
                     {
-                        validDate = DateTime.TryParseExact(_currentLineValues[index], "h:mm:ss tt", _fi, DateTimeStyles.AllowWhiteSpaces, out result);
-                        result = result.AddDays(DaysAdded);
-                        if (result < _lastDT)
+                        validDate = DateTime.TryParseExact(_currentLineValues[index], new string[] { "h:mm:ss tt", _dtPattern }, _fi, DateTimeStyles.AllowWhiteSpaces, out result);
+                        if (validDate)
                         {
-                            _daysAdded++;
-                            result = result.AddDays(1);
+                            result = result.AddDays(DaysAdded);
+                            if (result < _lastDT)
+                            {
+                                _daysAdded++;
+                                result = result.AddDays(1);
+                            }
+                            _lastDT = result;
                         }
-                        _lastDT = result;
                     }
                     else
                     {

@@ -35,7 +35,7 @@ namespace Zalbemex.TraceAnalyzer.PerfMonSync
             pattern = pattern.Replace("fff", "ff");
             pattern = pattern.Replace("ff", "f");
 
-            pattern = pattern.Replace("FFFFFFF", "FFFFFFF");
+            pattern = pattern.Replace("FFFFFFF", "FFFFFF");
             pattern = pattern.Replace("FFFFFF", "FFFFF");
             pattern = pattern.Replace("FFFFF", "FFFF");
             pattern = pattern.Replace("FFFF", "FFF");

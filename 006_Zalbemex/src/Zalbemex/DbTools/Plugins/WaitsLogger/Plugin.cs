@@ -497,8 +497,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             sql = this.PrepareScript(sql);
             string[] statements = newLine.Split(sql);
             using (IDbCommand command = new SqlCommand())
+            using (command.Connection = this.CreateNativeConnection())
             {
-                command.Connection = this.CreateNativeConnection();
                 foreach (string sqlStatement in statements)
                 {
                     if (sqlStatement.Length > 0)
@@ -1535,8 +1535,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             sql = this.PrepareScript(sql);
             string[] statements = newLine.Split(sql);
             using (IDbCommand command = new SqlCommand())
+            using (command.Connection = this.CreateNativeConnection())
             {
-                command.Connection = this.CreateNativeConnection();
                 foreach (string sqlStatement in statements)
                 {
                     if (sqlStatement.Length > 0)

@@ -484,9 +484,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
         private void SetFlagProperty(string id, string value)
         {
-            // Removes an existing entry together with its trailing ';' and then appends the new
-            // one at the end. Example: "S=a;X=1" set to "b" gives "X=1;S=b". An empty value only
-            // removes the entry.
+            // Removes an existing entry together with its trailing ';' (the last entry with the
+            // one before it) and then appends the new one at the end. Example: "S=a;X=1" set to
+            // "b" gives "X=1;S=b". An empty value only removes the entry.
             int pos = _flags.IndexOf(id + "=");
             if (pos >= 0)
             {
@@ -494,7 +494,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 if (posEnd > pos)
                     _flags = _flags.Remove(pos, posEnd - pos + 1);
                 else
-                    _flags = _flags.Remove(pos);
+                    _flags = _flags.Remove(pos).TrimEnd(';');
             }
             if (value != string.Empty)
             {

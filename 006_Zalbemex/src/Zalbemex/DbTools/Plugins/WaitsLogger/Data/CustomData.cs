@@ -395,9 +395,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                         if (WaitsLoggerSettings.Default.NormalizeToHour && prevTime != DateTime.MinValue)
                         {
                             double normalizeMultiplyer = 3600 / (newTime - prevTime).TotalSeconds;
-                            // The first accepted row had no gap of its own. It is scaled with the
-                            // multiplier of the second row when that row arrives.
-                            if (result.Rows.Count == 1)
+                            // The first accepted row had no gap of its own when it was the first
+                            // source row. It is scaled with the multiplier of the second row when
+                            // that row arrives.
+                            if (result.Rows.Count == 1 && (DateTime)result.Rows[0]["DT"] == (DateTime)_data.Rows[0]["DT"])
                             {
                                 foreach (CustomCounter counter in this.Counters.Values)
                                 {
@@ -725,7 +726,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             {
                 CustomCounter c = counter;
                 string sg = GetScaleGroupID(c);
-                if (double.IsNaN(_maxValues[sg]))
+                if (double.IsNaN(_maxValues[sg]) || _maxValues[sg] == 0)
                     _normalizeCoeff[sg] = 1;
                 else
                 {

@@ -83,7 +83,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             _normalizeCoeff = new Dictionary<int, long>();
             for (int i = 1; i < _data.Columns.Count; i++)
             {
-                if (double.IsNaN(_maxValues[i]))
+                if (double.IsNaN(_maxValues[i]) || _maxValues[i] == 0)
                 {
                     _normalizeCoeff[i] = 1;
                     continue;

@@ -279,8 +279,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
 
                     // Adding rather than assigning lets several queries in "Others" at the same
-                    // time sum into one cell.
-                    result.Rows[i][database1] = (double)result.Rows[i][database1] + value;
+                    // time sum into one cell. A cache hit ratio replaces the cell's initial 1.
+                    result.Rows[i][database1] = CurrentColumn == DataColumnNames.CacheHits ? value : (double)result.Rows[i][database1] + value;
                 }
             }
 
@@ -410,7 +410,6 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     // previous day.
                     if ((query.DT - dayDate).TotalHours > 24)
                     {
-                        // The final day is added after the loop without this date filter.
                         if (dayQuery != null && mainControl.IsFilterOK(dayQuery.DT, false))
                             AddDayDataQuery(result, secondsToday, dayQuery);
 
@@ -450,7 +449,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     lastQuery = query;
                 }
 
-                AddDayDataQuery(result, secondsToday, dayQuery);
+                if (dayQuery != null && mainControl.IsFilterOK(dayQuery.DT, false))
+                    AddDayDataQuery(result, secondsToday, dayQuery);
             }
 
             _queryToData = result;

@@ -161,9 +161,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         {
             get
             {
-                // Reads divided by all physical I/O; 0 when there was none.
+                // Reads and writes divided by all physical I/O; 0 when there was none.
                 if (PhWrites + PhReads > 0)
-                    return Reads / (PhWrites + PhReads);
+                    return (Reads + Writes) / (PhWrites + PhReads);
                 else
                     return 0;
             }

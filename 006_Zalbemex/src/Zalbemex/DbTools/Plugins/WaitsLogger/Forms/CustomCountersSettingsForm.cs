@@ -363,11 +363,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Forms
 
         private void lbCounters_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            // In read-only mode any uncheck from the list is forced back to checked, so the check
-            // boxes cannot be changed.
+            // In read-only mode a check box always shows whether its counter is active, so the
+            // check boxes cannot be changed.
             if (ReadOnly)
             {
-                e.NewValue = CheckState.Checked;
+                e.NewValue = (this.lbCounters.Items[e.Index] as CustomCounter).IsActive ? CheckState.Checked : CheckState.Unchecked;
             }
             else cbEnabled.CheckState = e.NewValue;
         }
