@@ -1,6 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
+using Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor;
 using Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor.Data;
 
 namespace Zalbemex.DbTools.Tests.MemoryAdvisor
@@ -74,6 +78,58 @@ namespace Zalbemex.DbTools.Tests.MemoryAdvisor
             {
                 File.Delete(path);
             }
+        }
+
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// The chart page of a run of 300 samples at the 1% step: the buffer pool grows by 1.05% a
+        /// sample from 100000 KB, and the miss ratio falls as 5000000 / mem (about 50 down to 2.2),
+        /// except for one step with no physical read.
+        /// </summary>
+        private static Page3_Chart Chart()
+        {
+            PageControl pages = new PageControl(null);
+            long ph = 0, log = 0;
+            double mem = 100000;
+            for (int i = 0; i < 300; i++)
+            {
+                pages.Data.ServerStatistic.Add(new ServerData(ph, log, (long)mem));
+                mem *= 1.0105;
+                log += 10000;
+                if (i != 150)
+                    ph += (long)(10000 * 5e6 / (long)mem);
+            }
+            Page3_Chart chart = new Page3_Chart(pages);
+            ((ToolStripComboBox)typeof(Page3_Chart).GetField("cbPCT", Private).GetValue(chart)).SelectedIndex = 0;
+            return chart;
+        }
+
+        [Fact]
+        public void Chart_PointsLieInThePlot_AndTheLineGivesBackTheMissRatio()
+        {
+            Page3_Chart chart = Chart();
+            chart.ChartRect = new Rectangle(0, 0, 1600, 900);
+
+            Point[] points = (Point[])typeof(Page3_Chart).GetField("points", Private).GetValue(chart);
+            Rectangle plot = new Rectangle(60, 20, 1500, 875);
+            Assert.All(points, p => Assert.True(plot.Contains(p), p.ToString()));
+            Assert.Equal(298, points.Length);
+
+            MethodInfo level = typeof(Page3_Chart).GetMethod("GetIOLevel", Private);
+            foreach (float mem in new float[] { 200000, 1000000 })
+                Assert.InRange((float)level.Invoke(chart, new object[] { mem }) * mem / 5e6, 0.99, 1.01);
+        }
+
+        [Fact]
+        public void RecommendationChart_DrawsOnAPlotUnder30PixelsTall()
+        {
+            Page3_Chart chart = Chart();
+            chart.ChartRect = new Rectangle(0, 0, 660, 50);
+            typeof(Page3_Chart).GetMethod("btnGraph2_Click", Private).Invoke(chart, new object[] { null, null });
+            using (Bitmap bitmap = new Bitmap(660, 100))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+                Assert.Null(Record.Exception(() => typeof(Page3_Chart).GetMethod("DrawCurrentChart", Private).Invoke(chart, new object[] { graphics })));
         }
     }
 }

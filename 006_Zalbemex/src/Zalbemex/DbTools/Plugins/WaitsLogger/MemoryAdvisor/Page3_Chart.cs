@@ -184,13 +184,13 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 
             // Each chart point is the ratio of the growth in ph to the growth in log between two
             // neighbouring kept samples, placed at the memory of the later sample. Pairs where log
-            // did not grow are dropped, so the chart can hold fewer points than there are kept
-            // samples.
+            // or ph did not grow are dropped (a zero ratio has no place on the log axis), so the
+            // chart can hold fewer points than there are kept samples.
             for (int i = 0; i < anSD.Count - 1; i++)
             {
                 long d_ph = anSD[i + 1].ph - anSD[i].ph;
                 long d_log = anSD[i + 1].log - anSD[i].log;
-                if (d_log > 0) data.Add(new ChartData(anSD[i + 1].mem, (float)d_ph / (float)d_log));
+                if (d_log > 0 && d_ph > 0) data.Add(new ChartData(anSD[i + 1].mem, (float)d_ph / (float)d_log));
             }
 
             // Bounds start at the opposite extremes so the first data point always replaces them;
@@ -213,12 +213,13 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
             memYourSystem = xMax;
 
             // Bounds become whole decades for the log axes. Memory from 2500 to 80000 gives xMin 3
-            // and xMax 5, and the miss axis gets one extra decade below its minimum.
+            // and xMax 5, and the miss axis gets one extra decade below its minimum and ends at the
+            // decade at or above its maximum.
             xMin = (int)Math.Log10(xMin);
             xMax = (int)Math.Log10(xMax) + 1;
 
             yMin = (int)Math.Log10(yMin) - 1;
-            yMax = (int)Math.Log10(yMax);
+            yMax = (int)Math.Ceiling(Math.Log10(yMax));
 
             // Screen points are computed in the inner plot area with the margins already applied,
             // and the drawing code uses the same area, so the two must keep using the same margin
@@ -243,14 +244,14 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
         /// <summary>
         /// Least-squares line y = a*x + b fitted to screen pixel coordinates rather than to data
         /// values. Since both axes are logarithmic, this is a straight line in log-log space. The
-        /// sums are int, so they can grow large with many points on a big drawing surface.
+        /// sums are long, so many points on a big drawing surface do not overflow them.
         /// </summary>
         private void GetLinearRegressionCoeff(Point[] points, out float a, out float b)
         {
             int n = points.Length;
 
-            int sum_x = 0, sum_y = 0; 
-            int sum_xy = 0, sum_xx = 0;
+            long sum_x = 0, sum_y = 0; 
+            long sum_xy = 0, sum_xx = 0;
 
             foreach (Point p in points)
             {
@@ -357,9 +358,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 hdc.DrawString(memMB, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, x - hdc.MeasureString(memMB, FONT_TEXT).Width / 2, rect.Bottom);
             }
 
-            // Roughly one percent label per 30 pixels, snapped up to 10, 20, 50 or 100, or above
-            // that to a multiple of 100. A plot height below 30 pixels makes the divisor zero.
-            int percentStep = (maxPercent - minPercent) / (rect.Height / 30);
+            // Roughly one percent label per 30 pixels (at least one label), snapped up to 10, 20, 50
+            // or 100, or above that to a multiple of 100.
+            int percentStep = (maxPercent - minPercent) / Math.Max(1, rect.Height / 30);
 
             if (percentStep <= PCT_DEFAULT) 
                 percentStep = PCT_DEFAULT;
@@ -403,8 +404,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
         /// </summary>
         private float GetIOLevel(float mem)
         {
-            // This uses the outer chartRect, while the points were placed in the inner plot area
-            // from GetChartClientRect, so the two pixel frames differ by the margins.
+            // The points and the regression are in the inner plot area from GetChartClientRect,
+            // so the line is read in that frame.
+            Rectangle chartRect = GetChartClientRect(this.chartRect);
             double xLogSys = (Math.Log10(mem) - xMin) / (double)(xMax - xMin) * chartRect.Width + chartRect.Left;
             double yLog = regressionB + xLogSys * regressionA;
             double io = Math.Pow(10.0, (double)(yLog - chartRect.Top) * (yMin - yMax) / chartRect.Height + yMax);
