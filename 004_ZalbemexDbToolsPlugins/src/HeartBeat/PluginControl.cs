@@ -207,6 +207,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         {
             LegendForm f = new LegendForm();
             f.ShowDialog();
+            f.Dispose();
         }
 
         private SplitContainer GetParentSplitContainer(Control c)
@@ -808,6 +809,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             {
                 timerGetOnlineStatistics.Interval = AppSettings.HeartBeatSettings.Default.RefreshOnlineGraphics * 1000;
             }
+            f.Dispose();
         }
 
         private void toolStripButton2_Click(object sender, EventArgs e)

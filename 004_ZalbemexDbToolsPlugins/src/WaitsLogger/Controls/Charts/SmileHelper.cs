@@ -119,13 +119,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
       var chart = chartControl.GetCharts()[0];
       chart.PostPaint -= chart_PostPaint;
 
-      // Removes every Label on the host, not only those added here. It walks backwards so RemoveAt
-      // does not shift entries not yet visited.
+      // Removes and disposes every Label on the host (with the font AddSmiles gave it), not only
+      // those added here. It walks backwards so RemoveAt does not shift entries not yet visited.
       for (int i = chartControl.GetControl().Controls.Count - 1; i >= 0; i--)
       {
-        if (chartControl.GetControl().Controls[i].GetType() == typeof (Label))
+        Control smile = chartControl.GetControl().Controls[i];
+        if (smile.GetType() == typeof (Label))
         {
           chartControl.GetControl().Controls.RemoveAt(i);
+          smile.Font.Dispose();
+          smile.Dispose();
         }
       }
     }
@@ -164,8 +167,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
           {
             y = jointY;
           }
-          Pen pen = new Pen(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkVertical,
-            ((ValueToSmile)ctr.Tag).Color, Color.LightBlue), 2);
+          var brush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkVertical,
+            ((ValueToSmile)ctr.Tag).Color, Color.LightBlue);
+          Pen pen = new Pen(brush, 2);
           float maxShift = (float)chartArea.AxisX.ValueToPixelPosition(chartArea.AxisX.Maximum) - 25;
 
           try
@@ -184,6 +188,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
           catch
           {
           }
+          pen.Dispose();
+          brush.Dispose();
         }
       }
     }

@@ -2468,11 +2468,12 @@ order by
 				DataPoint dp = result.Object as DataPoint;
 				if (dp != null)
 				{
-					// PointIndex - 1 is the previous point of the trace series. The click X is
-					// interpolated linearly between the pixel positions of the two points to find
-					// the clicked time.
-					double x1 = result.Series.Points[result.PointIndex - 1].XValue;
-					double x2 = dp.XValue;
+					// index - 1 is the previous point of the trace series (the first point pairs
+					// with the second). The click X is interpolated linearly between the pixel
+					// positions of the two points to find the clicked time.
+					int index = Math.Max(result.PointIndex, 1);
+					double x1 = result.Series.Points[index - 1].XValue;
+					double x2 = result.Series.Points[index].XValue;
 					
 					double x1pix = result.ChartArea.AxisX2.ValueToPixelPosition(x1);
 					double x2pix = result.ChartArea.AxisX2.ValueToPixelPosition(x2);

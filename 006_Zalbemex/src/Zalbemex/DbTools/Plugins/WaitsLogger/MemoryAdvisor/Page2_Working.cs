@@ -80,6 +80,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 		{
 			this.PageControl.Data.StartCollect();
 
+			lblText.Text = "The test is running. The test will be finished automatically as soon as the buffe" +
+				"r cache is full. You can stop the test earlier, but you will get a more accurate" +
+				" estimation the longer the test runs.";
+			btnStopExperiment.Text = "Stop Memory Trace";
+
 			timerGetServerInfo.Enabled = true;
 			isCollecting = true;
 		}
@@ -109,6 +114,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 				{
 					long ph, log, mem;
 					GetPH_LOG_MEM(out ph, out log, out mem);
+					if (ph < 0) return;
 
 					timerTickCount++;
 
@@ -155,8 +161,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 		}
 
 		/// <summary>
-		/// All three values stay 0 when the query or a read fails, because the exception is
-		/// swallowed.
+		/// ph is -1 when the query or a read fails (the exception is swallowed), and the tick is
+		/// then skipped.
 		/// </summary>
 		private void GetPH_LOG_MEM(out long ph, out long log, out long mem)
 		{
@@ -191,6 +197,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 			}
 			catch
 			{
+				ph = -1;
 			}
 		}
 
@@ -326,6 +333,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				if(_connection != null)
+				{
+					_connection.Dispose();
 				}
 			}
 			base.Dispose( disposing );

@@ -252,6 +252,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.OnlineStat
                 LinearGradientBrush bottomBrush = new LinearGradientBrush(new Rectangle(0, height / 2 - 3, this.ClientRectangle.Width, this.ClientRectangle.Height / 2 + 3), GradientBackColor, this.BackColor, LinearGradientMode.Vertical);
                 e.Graphics.FillRectangle(topBrush, new Rectangle(0, 0, this.ClientRectangle.Width, height / 2));
                 e.Graphics.FillRectangle(bottomBrush, new Rectangle(0, height / 2, this.ClientRectangle.Width, height / 2));
+                topBrush.Dispose();
+                bottomBrush.Dispose();
             }
 
             try
@@ -272,6 +274,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.OnlineStat
                 {
                     circle.Draw(e.Graphics, this.Font, textBrush);
                 }
+                textBrush.Dispose();
+                blockPen.Dispose();
             }
             catch
             {

@@ -123,12 +123,18 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
             Dundas.Charting.WinControl.Chart chart = chartControl.GetCharts()[0];
             chart.PostPaint -= new PaintEventHandler(chart_PostPaint);
 
-            // Removes every Label on the host control, not only the ones added here; the loop runs
-            // backwards because RemoveAt shifts later indices.
+            // Removes and disposes every Label on the host control (with the font AddSmiles gave
+            // it), not only the ones added here; the loop runs backwards because RemoveAt shifts
+            // later indices.
             for (int i = chartControl.GetControl().Controls.Count - 1; i >= 0; i--)
             {
-                if (chartControl.GetControl().Controls[i].GetType() == typeof(System.Windows.Forms.Label))
+                System.Windows.Forms.Control lbl = chartControl.GetControl().Controls[i];
+                if (lbl.GetType() == typeof(System.Windows.Forms.Label))
+                {
                     chartControl.GetControl().Controls.RemoveAt(i);
+                    lbl.Font.Dispose();
+                    lbl.Dispose();
+                }
             }
         }
 
@@ -161,8 +167,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
                     // with its label.
                     if (y2 < 35)
                         y2 = y;
-                    Pen pen = new Pen(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkVertical,
-                        ((ValueToSmile)c.Tag).Color, Color.LightBlue), 2);
+                    System.Drawing.Drawing2D.HatchBrush brush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DarkVertical,
+                        ((ValueToSmile)c.Tag).Color, Color.LightBlue);
+                    Pen pen = new Pen(brush, 2);
                     float maxX = (float)area.AxisX.ValueToPixelPosition(area.AxisX.Maximum) - 25;
                     try
                     {
@@ -178,6 +185,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
                             e.ChartGraphics.DrawLine(pen, (float)area.AxisX.ValueToPixelPosition(area.AxisX.Minimum), y2, maxX, y2);
                     }
                     catch { }
+                    pen.Dispose();
+                    brush.Dispose();
                 }
             }
         }

@@ -82,10 +82,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor.Data
         public static DataXML DeserializeFromFile(string fileName)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(DataXML));
-            TextReader reader = new StreamReader(fileName);
-            DataXML result = (DataXML)serializer.Deserialize(reader);
-            reader.Close();
-            return result;
+            using (TextReader reader = new StreamReader(fileName))
+            {
+                return (DataXML)serializer.Deserialize(reader);
+            }
         }
     }
 }
