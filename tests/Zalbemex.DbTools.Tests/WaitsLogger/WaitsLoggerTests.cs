@@ -411,5 +411,35 @@ namespace Zalbemex.DbTools.Tests.WaitsLogger
             public IProgressForm ProgressForm { get { return _progress; } }
             public void LOG_WriteFatal(Exception ex) { }
         }
+
+        /// <summary>
+        /// Analysis of Writes (X, pseudo-id -4) against CPU (Y, -1): small.io's writes are 3 at both
+        /// samples, so the fitted lines have an X range of zero.
+        /// </summary>
+        [Fact]
+        public void Analysis_OfWritesAgainstCpu_FillsWritesAndFitsAnEqualX()
+        {
+            HostServices.Register();
+            Plugin plugin = (Plugin)new PluginFactory().CreatePluginInstanceFromFile(DataFile("small.io"));
+            Control window = plugin.GetWindow();
+            try
+            {
+                Page3_GridViewCtrl page = Find<Page3_GridViewCtrl>(window);
+                typeof(Page3_GridViewCtrl).GetField("_currentCountersForAnalysis", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, new[] {
+                    new CustomCounter(-4, "Writes", "", "", true, true, 'N', 1, ""), new CustomCounter(-1, "CPU", "", "", true, true, 'N', 1, "") });
+                page.menuFilterAll_Click(null, null);
+                typeof(Page3_GridViewCtrl).GetMethod("SwitchGraphTo", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IChartControl) }, null)
+                    .Invoke(page, new object[] { new GraphAnalysis() });
+
+                DataView analysis = Field<CustomData>(page, "_currentGraphDataAnalysis").Data;
+                Assert.Equal(new[] { 3.0, 3.0 }, new[] { (double)analysis[0]["-4"], (double)analysis[1]["-4"] });
+                Assert.Equal(101, Find<Chart>(window).Series["Approximation1"].Points.Count);
+            }
+            finally
+            {
+                plugin.Close();
+                window.Dispose();
+            }
+        }
     }
 }
