@@ -146,11 +146,9 @@ namespace Zalbemex.DbTools.Plugin.Framework
         /// <returns></returns>
         public string[] GetRequiredPluginsNames()
         {
-            string[] retVal;
             // Only the top folder is searched. The full paths returned pass through Path.Combine
             // in LoadPlugin unchanged.
-            retVal = Directory.GetFiles(_currentPath, _searchPattern, SearchOption.TopDirectoryOnly);
-            return retVal;
+            return Directory.GetFiles(_currentPath, _searchPattern, SearchOption.TopDirectoryOnly);
         
         }
         
