@@ -68,8 +68,7 @@ namespace Zalbemex.TraceAnalyzer.Controller
             path = string.Format(path, port);
             // Activator.GetObject makes a proxy without contacting the server, so only the first
             // call shows whether anything is listening.
-            object obj = Activator.GetObject(typeof(TAController), path);
-            TAController tac = obj as TAController;
+            TAController tac = Activator.GetObject(typeof(TAController), path) as TAController;
             bool running = false;
             try
             {
@@ -87,8 +86,7 @@ namespace Zalbemex.TraceAnalyzer.Controller
             while (!running)
             {
                 Thread.Sleep(300);
-                obj = Activator.GetObject(typeof(TAController), path);
-                tac = obj as TAController;
+                tac = Activator.GetObject(typeof(TAController), path) as TAController;
                 try
                 {
                     running = tac.GetDomainName().Contains(_remoteAppDomainName);
