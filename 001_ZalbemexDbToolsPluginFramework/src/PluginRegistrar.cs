@@ -8,7 +8,7 @@ namespace Zalbemex.DbTools.Plugin.Framework
     /// </summary>
     public sealed class PluginRegistrar
     {
-        private PluginLoader _watcher;
+        private PluginLoader _loader;
 
         /// <summary>
         /// Loading happens inside the constructor. Every file in the application folder that
@@ -16,13 +16,13 @@ namespace Zalbemex.DbTools.Plugin.Framework
         /// </summary>
         public PluginRegistrar(string pluginPattern)
         {
-            StubLoad(pluginPattern);
+            LoadPlugins(pluginPattern);
         }
 
 
-        private void StubLoad(string assembliesPattern)
+        private void LoadPlugins(string assembliesPattern)
         {
-            _watcher = new PluginLoader(assembliesPattern);
+            _loader = new PluginLoader(assembliesPattern);
         }
     }
 
