@@ -54,8 +54,8 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         String _checkRightsSql = "SELECT COUNT(*) FROM master.dbo.sysprocesses WHERE spid < 50";
         private OnlineStatControl _onlineStatControl;
         private bool _remoteDesktop;
-        Label l = new Label();
-        LinkLabel lab = new LinkLabel();
+        Label processesLabel = new Label();
+        LinkLabel legendLink = new LinkLabel();
 
         internal PluginControl(Plugin plugin)
             : base(plugin)
@@ -83,17 +83,17 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             roundedContainerCtrl1.Controls.Add(_onlineStatControl);
             _onlineStatControl.BorderStyle = BorderStyle.FixedSingle;
             _onlineStatControl.BringToFront();
-            l.BackColor = Color.Transparent;
-            l.Text = "Processes";
-            roundedContainerCtrl1.Controls.Add(l);
-            l.Top = 5;
-            lab.BackColor = Color.Transparent;
-            lab.Text = "Show Legend";
-            roundedContainerCtrl1.Controls.Add(lab);
-            lab.Top = 5;
-            lab.Left = roundedContainerCtrl1.Width - 200;
-            lab.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            lab.Click += new EventHandler(lab_Click);
+            processesLabel.BackColor = Color.Transparent;
+            processesLabel.Text = "Processes";
+            roundedContainerCtrl1.Controls.Add(processesLabel);
+            processesLabel.Top = 5;
+            legendLink.BackColor = Color.Transparent;
+            legendLink.Text = "Show Legend";
+            roundedContainerCtrl1.Controls.Add(legendLink);
+            legendLink.Top = 5;
+            legendLink.Left = roundedContainerCtrl1.Width - 200;
+            legendLink.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            legendLink.Click += new EventHandler(legendLink_Click);
 
             Button b = new Button();
             b.Width = 15;
@@ -203,7 +203,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             btnHistory.Visible = false;
         }
 
-        void lab_Click(object sender, EventArgs e)
+        void legendLink_Click(object sender, EventArgs e)
         {
             LegendForm f = new LegendForm();
             f.ShowDialog();
@@ -544,11 +544,11 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             #region determine chart titles
             Chart[] charts = chartControl.GetCharts();
             string[] names = chartControl.ChartNames;
-            List<WaitsData> _currentGraphData = _currentGraphDataOnline;
+            List<WaitsData> currentGraphData = _currentGraphDataOnline;
             // Stays true when no point has a CacheHit value, including when the list is empty.
             // Charts with a CacheHit series then show "No Physical Reads." instead of data.
             var showNoData = true;            
-            foreach (WaitsData data in _currentGraphData)
+            foreach (WaitsData data in currentGraphData)
             {
                 if (!Double.IsNaN(data.CacheHit))
                 {
@@ -571,7 +571,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
                 this._currentGraphControl.SetAxisYcaptionAdditional("");
                 // An empty list still falls through to the binding below, leaving the chart empty
                 // under the red title.
-                if (_currentGraphData.Count == 0)
+                if (currentGraphData.Count == 0)
                 {
                     chart.Titles.Add(new Title(Environment.NewLine
                         + "No data yet. At least 2 data points are required (a point is recorded every " 
@@ -606,7 +606,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
                         s.Enabled = AppSettings.HeartBeatSettings.Default.DisplayNetwork;
                     }
                 }                
-                chart.DataSource = _currentGraphData;
+                chart.DataSource = currentGraphData;
                 chart.DataBind();
             }
 
@@ -749,7 +749,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         private void roundedContainerCtrl1_Resize(object sender, EventArgs e)
         {
             // Roughly centers the label; a 1187-pixel container puts it at 563.
-            l.Left = roundedContainerCtrl1.Width / 2 - 30;
+            processesLabel.Left = roundedContainerCtrl1.Width / 2 - 30;
         }
 
         /// <summary>
@@ -758,19 +758,19 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         /// </summary>
         private void secToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            ToolStripMenuItem i = sender as ToolStripMenuItem;
-            if (i.Checked)
+            ToolStripMenuItem item = sender as ToolStripMenuItem;
+            if (item.Checked)
                 return;
-            for (int k = 0; k < i.Owner.Items.Count; k++)
+            for (int k = 0; k < item.Owner.Items.Count; k++)
             {
-                ToolStripMenuItem o = i.Owner.Items[k] as ToolStripMenuItem;
-                if (o != i)
-                    o.Checked = false;
+                ToolStripMenuItem other = item.Owner.Items[k] as ToolStripMenuItem;
+                if (other != item)
+                    other.Checked = false;
             }
-            i.Checked = true;
+            item.Checked = true;
             // int.Parse throws on a Tag that is not a whole number, so every item needs a numeric
             // Tag.
-            int seconds = int.Parse(i.Tag.ToString());
+            int seconds = int.Parse(item.Tag.ToString());
             this.timerGetOnlineStatistics.Interval = seconds * 1000;
             menuItems.Text = seconds.ToString() + " sec";
         }
