@@ -219,8 +219,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             {
                 if (p is SplitterPanel)
                 {
-                    SplitContainer sc = p.Parent as SplitContainer;
-                    return sc;
+                    return p.Parent as SplitContainer;
                 }
                 p = p.Parent;
             }
@@ -720,7 +719,6 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             }
             // sender must be a ToolStripButton, because its Checked state is read below.
             ToolStripButton tr = sender as ToolStripButton;
-            object tag = tr.Tag;
             if (splitContainer1.Panel1Collapsed && tr.Checked)
                 splitContainer1.Panel1Collapsed = false;
             this.RefreshAllButtonState();
@@ -731,8 +729,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
             get
             {
                 // Relies on the GraphOnline being child 0 of Panel1.
-                GraphOnline ss = splitContainer1.Panel1.Controls[0] as GraphOnline;
-                return ss;
+                return splitContainer1.Panel1.Controls[0] as GraphOnline;
             }
         }
 
@@ -740,8 +737,7 @@ namespace Zalbemex.DbTools.Plugins.HeartBeat
         {
             get
             {
-                OnlineStatControl ss = roundedContainerCtrl1.Controls[0] as OnlineStatControl;
-                return ss;
+                return roundedContainerCtrl1.Controls[0] as OnlineStatControl;
             }            
         }
         #endregion
