@@ -456,9 +456,9 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 				if (stringCounter == stringFinds.Count || comCounter == comments.Count)
 					break;
 
-				int stringBeginIndex = comments[comCounter][0];
-				int commentBeginIndex = stringFinds[stringCounter][0];
-				if (stringBeginIndex < commentBeginIndex)
+				int commentBeginIndex = comments[comCounter][0];
+				int stringBeginIndex = stringFinds[stringCounter][0];
+				if (commentBeginIndex < stringBeginIndex)
 				{
 					int j = 0;
 					int start = comments[comCounter][0];
@@ -472,7 +472,7 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 					}
 					comCounter++;
 				}
-				else if (stringBeginIndex > commentBeginIndex)
+				else if (commentBeginIndex > stringBeginIndex)
 				{
 					int j = 0;
 					int start = stringFinds[stringCounter][0];
