@@ -43,38 +43,38 @@ namespace Zalbemex.DbTools.Common.Sql2Html
 			//normalize..
 			code = code.Replace(Environment.NewLine,"\n");
 
-			int ltearPos = 0;
+			int lineStartPos = 0;
 
-			int newLinePos = code.IndexOf("\n", ltearPos);
+			int newLinePos = code.IndexOf("\n", lineStartPos);
 					 
 			while ((newLinePos)>-1)
 			{
 				// Trailing whitespace is trimmed from each line; an empty input still yields one
 				// line.
-				colorCodeArray.Add(code.Substring(ltearPos, newLinePos-ltearPos).TrimEnd(null));
-				ltearPos = newLinePos+("\n").Length;
-				newLinePos = code.IndexOf("\n", ltearPos);
+				colorCodeArray.Add(code.Substring(lineStartPos, newLinePos-lineStartPos).TrimEnd(null));
+				lineStartPos = newLinePos+("\n").Length;
+				newLinePos = code.IndexOf("\n", lineStartPos);
 			}
 			
-			colorCodeArray.Add(code.Substring(ltearPos).TrimEnd(null));
+			colorCodeArray.Add(code.Substring(lineStartPos).TrimEnd(null));
 					
 			// Reports the line count through the ref parameter, for example "a\nb" gives 2.
 			numberOfLines = colorCodeArray.Count;
 
-			string originalLine = "";
+			string joinedLines = "";
 
 			// add line breakers '<br>'. We skip the last line though,
 			// because it hasn't got BR (New Line).
 			for (int i=0; i<colorCodeArray.Count; i++)
 			{
-				originalLine += (string)colorCodeArray[i]
+				joinedLines += (string)colorCodeArray[i]
 								+(i==colorCodeArray.Count-1?"":"<BR>");
 			}
 
 			return "<font color = \""
 				+ Utils.ColorToString(color) 
 				+ "\">"
-				+ originalLine
+				+ joinedLines
 				+"</font>";
 		}
 	}
