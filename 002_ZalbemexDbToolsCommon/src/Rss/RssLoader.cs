@@ -6,7 +6,6 @@ using System.Threading;
 using System.Web;
 using System.Windows.Forms;
 using System.Xml;
-using System.Xml.XPath;
 using System.Xml.Xsl;
 
 namespace Zalbemex.DbTools.Common.Rss
@@ -145,7 +144,7 @@ namespace Zalbemex.DbTools.Common.Rss
 
 				MemoryStream mhtml = new MemoryStream();
 
-				transform.Transform(doc as IXPathNavigable, new XsltArgumentList(),mhtml);
+				transform.Transform(doc, new XsltArgumentList(),mhtml);
 				mhtml.Position = 0;
 
 				htmlReader = new StreamReader(mhtml);
