@@ -209,8 +209,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             try
             {
                 // save installation parameters
-                string manualGree = this.PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
-                DataTable tableInstallationData = DatabaseServices.ExecuteSql(_databaseConnection, manualGree);
+                string sql = this.PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
+                DataTable tableInstallationData = DatabaseServices.ExecuteSql(_databaseConnection, sql);
                 maxTopQuery = int.Parse(tableInstallationData.Rows[0]["MaxTopQuery"].ToString());
                 maxLenQuery = int.Parse(tableInstallationData.Rows[0]["MaxLenQuery"].ToString());
                 maxSizeQueryTable = int.Parse(tableInstallationData.Rows[0]["MaxSizeQueryTable"].ToString());

@@ -1018,19 +1018,19 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 					DataTable table = _perfmon.Data;
 					for (int col = 1; col < table.Columns.Count; col++)
 					{
-						string s1 = table.Columns[col].ColumnName;
+						string counterName = table.Columns[col].ColumnName;
 						long nor = _perfmon.GetNormalizeCoeff(col);
 						if (nor > 1)
 						{
-							s1 = s1 + "/" + nor.ToString();
+							counterName = counterName + "/" + nor.ToString();
 						}
 						else if (nor < 0)
 						{
-							s1 = s1 + "*" + (-nor).ToString();
+							counterName = counterName + "*" + (-nor).ToString();
 						}
-						string legend = s1;
-						int n = s1.LastIndexOf('\\');
-						if (n >= 0) legend = s1.Substring(n + 1);
+						string legend = counterName;
+						int n = counterName.LastIndexOf('\\');
+						if (n >= 0) legend = counterName.Substring(n + 1);
 
 					
 						// One series is kept per perfmon column, under a "PFM_" prefix, so that it
@@ -1050,7 +1050,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 						}
 
 						s.LegendText = legend;
-						s.ToolTip = s1;
+						s.ToolTip = counterName;
 
 						s.Points.Clear();
 						for (int row = 0; row < table.Rows.Count; row++)
@@ -1474,7 +1474,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 				double[] arrayX = new double[N];
 				double[] arrayY = new double[N];
 				double[] weight = new double[N];
-				double[] c1 = new double[0];
+				double[] coefficients = new double[0];
 				double minValue = double.MaxValue;
 				double maxValue = double.MinValue;
 				for (int i = 0; i < N; i++)
@@ -1508,11 +1508,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 				// Linear (degree 1) least-squares fit of Y on X across the X range; it is then
 				// sampled at 100 steps. Example: minValue 0 and maxValue 50 give a step of 0.5. If
 				// every X is equal all 101 samples lie at that X.
-				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref c1);
+				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref coefficients);
 				for (int step = 0; step <= 100; step++)
 				{
 					double t = minValue + (maxValue - minValue) * step / 100;
-					double tt = leastsquares.calculatechebyshevleastsquares(M, ref c1, t);
+					double tt = leastsquares.calculatechebyshevleastsquares(M, ref coefficients, t);
 					s.Points.AddXY(t, tt);
 				}
 
@@ -1535,13 +1535,13 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 				}
 				s.Points.Clear();
 				M = 2;
-				// Quadratic (degree 2) fit over the same arrays; c1 is passed by ref and replaced,
-				// so the linear coefficients are no longer valid after this call.
-				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref c1);
+				// Quadratic (degree 2) fit over the same arrays; coefficients is passed by ref and
+				// replaced, so the linear ones are no longer valid after this call.
+				leastsquares.buildchebyshevleastsquares(ref arrayX, ref arrayY, ref weight, minValue, maxValue, N, M, ref coefficients);
 				for (int step = 0; step <= 100; step++)
 				{
 					double t = minValue + (maxValue - minValue) * step / 100;
-					double tt = leastsquares.calculatechebyshevleastsquares(M, ref c1, t);
+					double tt = leastsquares.calculatechebyshevleastsquares(M, ref coefficients, t);
 					s.Points.AddXY(t, tt);
 				}
 			}
