@@ -1129,17 +1129,14 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             object plan = reader.GetValue(reader.GetOrdinal("plan_handle"));
 
             StringBuilder sb = new StringBuilder();
-            byte b; 
             foreach (byte ch in (byte[])sql)
             {
-                b = ch; 
-                sb.AppendFormat("{0:X2}", b);
+                sb.AppendFormat("{0:X2}", ch);
             }
             sb.Append('|');
             foreach (byte ch in (byte[])plan)
             {
-                b = ch; 
-                sb.AppendFormat("{0:X2}", b);
+                sb.AppendFormat("{0:X2}", ch);
             }
             sb.Append('|');
             sb.Append(reader.GetInt32(reader.GetOrdinal("statement_start_offset")));
@@ -1432,8 +1429,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             {
                 string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                 DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                DateTime dt = DateTime.Parse(table.Rows[0]["StartTime"].ToString());
-                return dt;
+                return DateTime.Parse(table.Rows[0]["StartTime"].ToString());
             }
             else
                 return DateTime.MinValue;                        
@@ -1447,8 +1443,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 {
                     string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                    int maxTopQuery = int.Parse(table.Rows[0]["MaxTopQuery"].ToString());
-                    return maxTopQuery;
+                    return int.Parse(table.Rows[0]["MaxTopQuery"].ToString());
                 }
                 catch { return 100; }
             }
@@ -1463,8 +1458,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 {
                     string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                    int maxLenQuery = int.Parse(table.Rows[0]["MaxLenQuery"].ToString());
-                    return maxLenQuery;
+                    return int.Parse(table.Rows[0]["MaxLenQuery"].ToString());
                 }
                 catch { return MAX_LEN_QUERY; }
             }
@@ -1479,8 +1473,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 {
                     string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                    int maxSizeQueryTable = int.Parse(table.Rows[0]["MaxSizeQueryTable"].ToString());
-                    return maxSizeQueryTable;
+                    return int.Parse(table.Rows[0]["MaxSizeQueryTable"].ToString());
                 }
                 catch { return 100; }
             }
@@ -1496,8 +1489,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 {
                     string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                    int queryEnabled = int.Parse(table.Rows[0]["QueryEnabled"].ToString());
-                    return queryEnabled == 1;
+                    return int.Parse(table.Rows[0]["QueryEnabled"].ToString()) == 1;
                 }
                 catch { return true; }
             }
@@ -1513,8 +1505,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                 {
                     string sql = PrepareScript(@"USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_WaitsLogger_GetInstallationData");
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                    int cpuDbEnabled = int.Parse(table.Rows[0]["CpuDbEnabled"].ToString());
-                    return cpuDbEnabled == 1;
+                    return int.Parse(table.Rows[0]["CpuDbEnabled"].ToString()) == 1;
                 }
                 catch { return true; }
             }
@@ -1785,10 +1776,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
             // Control characters other than CR and LF are not allowed in XML 1.0 text, so each is
             // replaced by a space and the length stays the same.
             StringBuilder sb = new StringBuilder(s.Length);
-            char ch;
-            foreach (char c in s)
+            foreach (char ch in s)
             {
-                ch = c;
                 if (ch >= ' ' || ch == '\n' || ch == '\r')
                     sb.Append(ch);
                 else

@@ -1414,8 +1414,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 
 			chart.Series.Clear();
 
-			string c = "X = " + _currentCountersForAnalysis[0].Name + ",  Y = " + _currentCountersForAnalysis[1].Name;
-			s = chart.Series.Add(c);
+			s = chart.Series.Add("X = " + _currentCountersForAnalysis[0].Name + ",  Y = " + _currentCountersForAnalysis[1].Name);
 			s.Type = SeriesChartType.Point;
 			s.ValueMemberX = _currentCountersForAnalysis[0].Id.ToString();
 			s.XValueType = ChartValueTypes.Double;
