@@ -1445,10 +1445,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
                     return int.Parse(table.Rows[0]["MaxTopQuery"].ToString());
                 }
-                catch { return 100; }
+                catch { return MAX_TOP_QUERY; }
             }
             else
-                return 100;            
+                return MAX_TOP_QUERY;            
         }
         internal int GetMaxLenQuery()
         {
@@ -1475,10 +1475,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
                     DataTable table = DatabaseServices.ExecuteSql(_databaseConnection, sql);
                     return int.Parse(table.Rows[0]["MaxSizeQueryTable"].ToString());
                 }
-                catch { return 100; }
+                catch { return MAX_SIZE_QUERY_TABLE; }
             }
             else
-                return 100;
+                return MAX_SIZE_QUERY_TABLE;
         }
 
         internal bool GetQueryEnabled()
