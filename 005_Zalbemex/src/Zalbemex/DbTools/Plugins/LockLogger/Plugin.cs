@@ -1357,7 +1357,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
 
                 if (blocked != 0)
                 {
-                    ServerLockGraphNode parentNode = (ServerLockGraphNode)currentLockGraph.GetNodeBySpid(blocked);
+                    ServerLockGraphNode parentNode = currentLockGraph.GetNodeBySpid(blocked);
                     // A blocker with no row of its own in this slide gets a placeholder node. SPID
                     // 0 also gets a "Lock is gone" note.
                     if (parentNode == null)
