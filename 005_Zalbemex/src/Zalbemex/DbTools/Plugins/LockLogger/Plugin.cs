@@ -1397,9 +1397,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                             newServerLockGraph.Nodes.Add(node);
 
                         IList<ServerLockGraphNode> list = ((ServerLockGraphNode)newServerLockGraph.Nodes[j]).BlockedByNode;
-                        foreach (ServerLockGraphNode td in list)    // copy blocked
+                        foreach (ServerLockGraphNode child in list)    // copy blocked
                         {
-                            ServerLockGraphNode child = td;
                             if (child.SPID != 0 && !(newServerLockGraph.Nodes.Contains(child)))
                                 newServerLockGraph.Nodes.Add(child);
                         }
@@ -1774,8 +1773,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                         DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                        int delay = int.Parse(t.Rows[0]["LockDelay"].ToString());
-                        return delay;
+                        return int.Parse(t.Rows[0]["LockDelay"].ToString());
                     }
                     catch
                     {
@@ -1797,8 +1795,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                         DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                        int res = int.Parse(t.Rows[0]["KillDelay"].ToString());
-                        return res;
+                        return int.Parse(t.Rows[0]["KillDelay"].ToString());
                     }
                     catch
                     {
@@ -1820,8 +1817,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                         DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                        int res = int.Parse(t.Rows[0]["AlertLock"].ToString());
-                        return res;
+                        return int.Parse(t.Rows[0]["AlertLock"].ToString());
                     }
                     catch
                     {
@@ -1843,8 +1839,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                         DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                        int res = int.Parse(t.Rows[0]["AlertKill"].ToString());
-                        return res;
+                        return int.Parse(t.Rows[0]["AlertKill"].ToString());
                     }
                     catch
                     {
@@ -1866,8 +1861,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                         DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
-                        int res = int.Parse(t.Rows[0]["AlertDeadlock"].ToString());
-                        return res;
+                        return int.Parse(t.Rows[0]["AlertDeadlock"].ToString());
                     }
                     catch
                     {
@@ -1910,8 +1904,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     string sql = PrepareScript("USE msdb EXEC %ZalbeMex%_ZalbeMex_DbTools_LockLog_GetInstallationData");
                     DataTable t = DatabaseServices.ExecuteSql(_databaseConnection, sql);
                     // Throws rather than returning a default if the procedure fails.
-                    DateTime res = DateTime.Parse(t.Rows[0]["StartTime"].ToString());
-                    return res;
+                    return DateTime.Parse(t.Rows[0]["StartTime"].ToString());
                 }
                 else
                     return DateTime.MinValue;
@@ -2359,7 +2352,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
 
             // Returns the earliest and latest record over both the lock and deadlock logs, widened
             // by one minute on each side.
-            DataTable t = DatabaseServices.ExecuteSql(Connection,
+            return DatabaseServices.ExecuteSql(Connection,
                             PrepareScript("USE msdb " +
                                         "SELECT MIN(DATEADD(mi, -1, minValue)) AS minValue, MAX(DATEADD(mi, 1, maxValue)) AS maxValue " +
                                         "FROM (SELECT MIN(DT) AS minValue, MAX(DT) AS maxValue FROM " +
@@ -2367,7 +2360,6 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                                         //add deadlock tables
                                         (_schemaSupport ? "%ZalbeMex%_ZalbeMex_DbTools_DeadlockLog" : "%ZalbeMex%_ZalbeMex_DbTools_DeadlockLog2000") +                                        
                                         " UNION ALL SELECT MIN(DT) AS minValue, MAX(DT) AS maxValue FROM %ZalbeMex%_ZalbeMex_DbTools_LockLog) a"));
-            return t;
         }
 
         internal DataTable GetMinMaxValuesXML(string fieldName)
@@ -2437,8 +2429,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
 
             string sql = SqlGetDiscreteStatistics(fieldName, minValue, maxValue, numberOfDiscreteIntervals);
             sql = PrepareScript(sql);
-            DataTable dt = DatabaseServices.ExecuteSql(Connection, sql);
-            return dt;
+            return DatabaseServices.ExecuteSql(Connection, sql);
         }
 
         public DataTable GetDiscreteStatisticsXML(string fieldName, object minValue, object maxValue, int numberOfDiscreteIntervals)

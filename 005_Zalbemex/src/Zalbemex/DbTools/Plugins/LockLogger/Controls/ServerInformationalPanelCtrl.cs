@@ -61,8 +61,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls
                 labelInstallTime.Visible = true;
                 labelCount.Visible = true;
                 labelCountLabel.Visible = true;
-                DateTime dt = ((Plugin)this.Plugin).InstallationDateTime;
-                labelInstallTime.Text = dt.ToString();
+                labelInstallTime.Text = ((Plugin)this.Plugin).InstallationDateTime.ToString();
                 // The count labels are made visible above and then hidden again here, so they stay
                 // hidden in both branches.
                 labelCountLabel.Visible = false;

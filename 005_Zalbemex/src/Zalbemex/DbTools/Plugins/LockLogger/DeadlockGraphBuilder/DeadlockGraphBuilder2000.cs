@@ -373,8 +373,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                 int spidEndPos = str.IndexOf(" ", spidPos + 1);
                 if (spidEndPos > -1)
                 {
-                    string tmpValue = str.Substring(spidPos, spidEndPos - spidPos).Trim();
-                    return tmpValue;
+                    return str.Substring(spidPos, spidEndPos - spidPos).Trim();
                 }
             }
             return string.Empty;
