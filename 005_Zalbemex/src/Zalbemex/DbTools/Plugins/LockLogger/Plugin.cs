@@ -318,7 +318,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
             DataTable dt = null;
             PluginFlags monitoredComponents = PluginFlags.LockMonitor | PluginFlags.DeadlockMonitor;
             int delay = 2000;
-            int killDelay = 0;
+            int killDelay = Plugin.KILL_DELAY;
             string killExclusion = Plugin.KILL_EXCLUSION;
             int alertLock = 0;
             int alertKill = 0;
@@ -737,10 +737,10 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
             int loggerFlags = 0;
 
             if (monitorLocks)
-                loggerFlags = 1;
+                loggerFlags = (int)PluginFlags.LockMonitor;
 
             if (monitorDeadlocks)
-                loggerFlags |= 2;
+                loggerFlags |= (int)PluginFlags.DeadlockMonitor;
                     
             // This splitter matches any line starting with GO, not only GO followed by CRLF. A
             // batch line that starts with GO would also split the script.
