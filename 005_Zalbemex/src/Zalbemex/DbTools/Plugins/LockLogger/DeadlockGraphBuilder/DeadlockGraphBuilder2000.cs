@@ -283,10 +283,10 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                     {
                         // A link runs from the waiting node to the node holding the lock and is
                         // labelled with the waiter's object name.
-                        ServerLockGraphNodeLink link2 = new ServerLockGraphNodeLink(nodeRowList[i], blocker);
-                        link2.ExtendedProperties["Object name"] = nodeRowList[i].ObjectName;
-                        link2.Text = nodeRowList[i].ObjectName;
-                        graph.Links.Add(link2);
+                        ServerLockGraphNodeLink link = new ServerLockGraphNodeLink(nodeRowList[i], blocker);
+                        link.ExtendedProperties["Object name"] = nodeRowList[i].ObjectName;
+                        link.Text = nodeRowList[i].ObjectName;
+                        graph.Links.Add(link);
                     }
                 }
 

@@ -147,10 +147,10 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                 DeadlockGraphNode blocker = node.BlockerNode as DeadlockGraphNode;
                 if (blocker != null)
                 {
-                    ServerLockGraphNodeLink link2 = new ServerLockGraphNodeLink(node, blocker);
-                    link2.ExtendedProperties["Object name"] = node.ObjectName;
-                    link2.Text = node.ObjectName;
-                    graph.Links.Add(link2);
+                    ServerLockGraphNodeLink link = new ServerLockGraphNodeLink(node, blocker);
+                    link.ExtendedProperties["Object name"] = node.ObjectName;
+                    link.Text = node.ObjectName;
+                    graph.Links.Add(link);
                 }
             }
 
@@ -159,11 +159,11 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
             return graph;
         }
 
-        private void ReadExecutionStack(DeadlockGraphNode node, XmlElement victimElem)
+        private void ReadExecutionStack(DeadlockGraphNode node, XmlElement processElem)
         {
             node.ExecutionStack.Clear();
 
-            XmlElement executionStack = victimElem["executionStack"];
+            XmlElement executionStack = processElem["executionStack"];
             if (executionStack == null)
             {
                 return;
@@ -195,11 +195,11 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
             }
         }
 
-        private string GetFramesText(XmlElement victimElem)
+        private string GetFramesText(XmlElement processElem)
         {
             StringBuilder frames = new StringBuilder();
 
-            XmlElement executionStack = victimElem["executionStack"];
+            XmlElement executionStack = processElem["executionStack"];
             if (executionStack != null)
             {
                 XmlNodeList framelist = executionStack.GetElementsByTagName("frame");
