@@ -36,26 +36,26 @@ namespace Dundas.Charting.Utilities
         /// Removes at most one chart area and one series whose name matches exactly, so one call
         /// can remove both. This match is case-sensitive, unlike SeriesExists.
         /// </summary>
-        public static void DeleteChartObject(Chart chart1, string name)
+        public static void DeleteChartObject(Chart chart, string name)
         {
             // Delete chart area
-            for (int i = 0; i < chart1.ChartAreas.Count; i++)
+            for (int i = 0; i < chart.ChartAreas.Count; i++)
             {
-                ChartArea area = chart1.ChartAreas[i];
+                ChartArea area = chart.ChartAreas[i];
                 if (area.Name == name)
                 {
-                    chart1.ChartAreas.Remove(area);
+                    chart.ChartAreas.Remove(area);
                     break;
                 }
             }
 
             // Delete series
-            for (int i = 0; i < chart1.Series.Count; i++)
+            for (int i = 0; i < chart.Series.Count; i++)
             {
-                Series s = chart1.Series[i];
+                Series s = chart.Series[i];
                 if (s.Name == name)
                 {
-                    chart1.Series.Remove(s);
+                    chart.Series.Remove(s);
                     return;
                 }
             }
