@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using dt = System.Data;
-using xmr = System.Xml.Serialization;
+using System.Xml.Serialization;
 using System.IO;
 using System.Reflection;
 using Zalbemex.Licensing;
@@ -183,7 +182,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor.Data
         /// </summary>
         internal string SerializeToXml()
         {
-            xmr.XmlSerializer xSer = new xmr.XmlSerializer(this.GetType());
+            XmlSerializer xSer = new XmlSerializer(this.GetType());
             StringWriter stWrt = new StringWriter();
             xSer.Serialize(stWrt, this);
             stWrt.Close();
@@ -191,7 +190,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor.Data
         }
         public static DataCommon DeserializeFromXml(string xml)
         {
-            xmr.XmlSerializer xSer = new xmr.XmlSerializer(typeof(DataCommon));
+            XmlSerializer xSer = new XmlSerializer(typeof(DataCommon));
             StringReader stRdr = new StringReader(xml);
             DataCommon result = (DataCommon)xSer.Deserialize(stRdr);
             stRdr.Close();
