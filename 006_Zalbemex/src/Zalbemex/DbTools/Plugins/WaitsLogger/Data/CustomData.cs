@@ -400,9 +400,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                             // that row arrives.
                             if (result.Rows.Count == 1 && (DateTime)result.Rows[0]["DT"] == (DateTime)_data.Rows[0]["DT"])
                             {
-                                foreach (CustomCounter counter in this.Counters.Values)
+                                foreach (CustomCounter c in this.Counters.Values)
                                 {
-                                    CustomCounter c = counter;
                                     int colNum = result.Columns.IndexOf(c.Id.ToString());
                                     switch (c.Type)
                                     {
@@ -420,9 +419,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                                 }
                             }
 
-                            foreach (CustomCounter counter in this.Counters.Values)
+                            foreach (CustomCounter c in this.Counters.Values)
                             {
-                                CustomCounter c = counter;
                                 int colNum = result.Columns.IndexOf(c.Id.ToString());
                                 switch (c.Type)
                                 {
@@ -439,9 +437,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                                 }
                             }
                         }
-                        foreach (CustomCounter counter in this.Counters.Values)
+                        foreach (CustomCounter c in this.Counters.Values)
                         {
-                            CustomCounter c = counter;
                             // The ratio is computed after scaling. Both parts were multiplied by
                             // the same factor, so the ratio does not change. A denominator of 0 or
                             // less yields NaN.
@@ -489,9 +486,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                         // DailyCalculate 0 is a minimum and starts at double.MaxValue as a "no
                         // value yet" marker, 1 is an average, 2 is a maximum, and any other value
                         // is a sum.
-                        foreach (CustomCounter counter in this.Counters.Values)
+                        foreach (CustomCounter c in this.Counters.Values)
                         {
-                            CustomCounter c = counter;
                             int colNum = result.Columns.IndexOf(c.Id.ToString());
                             switch (c.Type)
                             {
@@ -521,9 +517,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     // still null then.
                     if (IsFilterOK(newTime, true) && prevRow != null)
                     {
-                        foreach (CustomCounter counter in this.Counters.Values)
+                        foreach (CustomCounter c in this.Counters.Values)
                         {
-                            CustomCounter c = counter;
                             int colNum = result.Columns.IndexOf(c.Id.ToString());
                             switch (c.Type)
                             {
@@ -599,9 +594,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
                 if (page3Control.IsFilterOK(newTime, true))
                 {
-                    foreach (CustomCounter counter in this.Counters.Values)
+                    foreach (CustomCounter c in this.Counters.Values)
                     {
-                        CustomCounter c = counter;
                         if (c.Type == 'R')
                         {
                             if ((double)row[c.Id.ToString() + "_2"] > 0)
@@ -655,18 +649,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     double base1 = (double)row[compareWith.ToString()];
                     if (double.IsNaN(base1) || base1 == 0)
                     {
-                        foreach (CustomCounter counter in this.Counters.Values)
+                        foreach (CustomCounter c in this.Counters.Values)
                         {
-                            CustomCounter c = counter;
                             row[c.Id.ToString()] = double.NaN;
                         }
                     }
                     else
                     {
                         double normalizeMultiplyer = 1 / base1;
-                        foreach (CustomCounter counter in this.Counters.Values)
+                        foreach (CustomCounter c in this.Counters.Values)
                         {
-                            CustomCounter c = counter;
                             row[c.Id.ToString()] = (double)row[c.Id.ToString()] * normalizeMultiplyer;
                         }
                     }
@@ -683,16 +675,14 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             // Each scale group gets its maximum over all rows, ignoring NaN. Counters sharing a
             // group get one coefficient so they stay comparable with each other.
             _maxValues = new Dictionary<string, double>();
-            foreach (CustomCounter counter in this.Counters.Values)
+            foreach (CustomCounter c in this.Counters.Values)
             {
-                CustomCounter c = counter;
                 _maxValues[GetScaleGroupID(c)] = 0;
             }
             foreach (DataRow row in _data.Rows)
             {
-                foreach (CustomCounter counter in this.Counters.Values)
+                foreach (CustomCounter c in this.Counters.Values)
                 {
-                    CustomCounter c = counter;
                     double value = (double)row[c.Id.ToString()];
                     if (!double.IsNaN(value))
                         _maxValues[GetScaleGroupID(c)] = Math.Max(_maxValues[GetScaleGroupID(c)], value);
@@ -722,9 +712,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 minVal = _maxValues[GetScaleGroupID(this.Counters[compareWith])];
 
             _normalizeCoeff = new Dictionary<string, int>();
-            foreach (CustomCounter counter in this.Counters.Values)
+            foreach (CustomCounter c in this.Counters.Values)
             {
-                CustomCounter c = counter;
                 string sg = GetScaleGroupID(c);
                 if (double.IsNaN(_maxValues[sg]) || _maxValues[sg] == 0)
                     _normalizeCoeff[sg] = 1;
@@ -751,9 +740,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 }
             }
 
-            foreach (CustomCounter counter in this.Counters.Values)
+            foreach (CustomCounter c in this.Counters.Values)
             {
-                CustomCounter c = counter;
                 int coeff = _normalizeCoeff[GetScaleGroupID(c)];
                 if (coeff == 1)
                     continue;

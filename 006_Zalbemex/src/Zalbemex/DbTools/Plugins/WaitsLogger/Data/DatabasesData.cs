@@ -157,13 +157,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         {
             DataTable result = _data.Clone();
 
-            DataRow row;
-
             if (page3Control.CurrentGraphType == Page3_GridViewCtrl.GraphType.gtHours)
             {
-                foreach (object _row in _data.Rows)
+                foreach (DataRow row in _data.Rows)
                 {
-                    row = (DataRow)_row;
                     if (page3Control.IsFilterOK((DateTime)row["DT"], true))
                         result.Rows.Add(row.ItemArray);
                 }
@@ -178,10 +175,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 double waitsTimeSpan;
                 int i;
                 DateTime dt;
-                foreach (object _row in _data.Rows)
+                foreach (DataRow row in _data.Rows)
                 {
-                    row = (DataRow)_row;
-
                     dt = (DateTime)row["DT"];
                     // A new day starts only when more than 24 hours have passed since the current
                     // day's midnight.
@@ -282,22 +277,19 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             List<string> lDatabases = GetTopDatabases(dataField, MaxTop);
             foreach (string database in lDatabases)
             {
-                string s = database;
-                result.Columns.Add(s, typeof(double));
+                result.Columns.Add(database, typeof(double));
             }
             if (lDatabases.Count < Databases.Count)
                 result.Columns.Add(COLUMN_OTHERS, typeof(double));
 
-            string key, database1;
+            string database1;
             int i;
             DataRow newRow;
             int j;
             double value;
             foreach (string database in Databases)
             {
-                key = database;
-
-                database1 = key;
+                database1 = database;
                 if (!lDatabases.Contains(database1))
                     database1 = COLUMN_OTHERS;
 
@@ -333,7 +325,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
                     // A NaN here makes the cell NaN, including an "Others" cell shared with other
                     // databases.
-                    value = (double)queryStat[key + dataField];
+                    value = (double)queryStat[database + dataField];
 
                     result.Rows[i][database1] = (double)result.Rows[i][database1] + value;
 
@@ -354,20 +346,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         {
             Dictionary<string, double> databaseToResultValue = new Dictionary<string, double>();
 
-            string key;
             foreach (string database in Databases)
             {
-                key = database;
-
-                databaseToResultValue[key] = 0;
+                databaseToResultValue[database] = 0;
             }
 
             foreach (DataRow queryStat in _data.Rows)
             {
                 foreach (string database in Databases)
                 {
-                    key = database;
-                    databaseToResultValue[key] = databaseToResultValue[key] + (double)queryStat[key + dataField];
+                    databaseToResultValue[database] = databaseToResultValue[database] + (double)queryStat[database + dataField];
                 }
             }
 
@@ -377,8 +365,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             int i;
             foreach (string database in Databases)
             {
-                key = database;
-                value = databaseToResultValue[key];
+                value = databaseToResultValue[database];
 
                 if (double.IsNaN(value))
                     continue;
@@ -389,10 +376,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
                 // add database at end of list
                 if (i >= lTopList.Count)
-                    lTopList.Add(key);
+                    lTopList.Add(database);
                 // insert database at proper position
                 else
-                    lTopList.Insert(i, key);
+                    lTopList.Insert(i, database);
             }
 
             if (lTopList.Count > maxResults)

@@ -217,13 +217,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
             foreach (string database in lDatabases)
             {
-                string s = database;
-                result.Columns.Add(s, typeof(double));
+                result.Columns.Add(database, typeof(double));
             }
             if (lDatabases.Count < _queryToData.Keys.Count && CurrentColumn != DataColumnNames.CacheHits)
                 result.Columns.Add(COLUMN_OTHERS, typeof(double));
 
-            string key, database1;
+            string database1;
             List<QueryStatData> queryDataList;
             int i;
             DataRow newRow;
@@ -232,8 +231,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
             foreach (string queryid in _queryToData.Keys)
             {
-                key = queryid;
-                database1 = key;
+                database1 = queryid;
                 if (!lDatabases.Contains(database1))
                 {
                     // Cache hit ratios cannot be summed meaningfully, so queries outside the top
@@ -244,7 +242,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     database1 = COLUMN_OTHERS;
                 }
 
-                queryDataList = _queryToData[key];
+                queryDataList = _queryToData[queryid];
 
                 // add rows to DataTable and set values
                 i = 0;
@@ -296,14 +294,12 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         {
             Dictionary<string, double> queryToResultValue = new Dictionary<string, double>();
 
-            string key;
             List<QueryStatData> queryDataList;
             double value;
             List<string> lTopList;
             int i;
-            foreach (string queryid in _queryToData.Keys)
+            foreach (string key in _queryToData.Keys)
             {
-                key = queryid;
                 queryToResultValue[key] = 0;
                 queryDataList = _queryToData[key];
                 foreach (QueryStatData queryStat in queryDataList)
@@ -319,9 +315,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 }
             }
             lTopList = new List<string>();
-            foreach (string _queryid in queryToResultValue.Keys)
+            foreach (string key in queryToResultValue.Keys)
             {
-                key = _queryid;
                 value = queryToResultValue[key];
 
                 if (double.IsNaN(value))
@@ -385,17 +380,14 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
             Dictionary<string, List<QueryStatData>> result = new Dictionary<string, List<QueryStatData>>();
 
-            string queryID;
             List<QueryStatData> queryList;
             double secondsToday;
             QueryStatData lastQuery;
             QueryStatData dayQuery;
             DateTime dayDate;
 
-            foreach (string _queryID in _queryToData.Keys)
+            foreach (string queryID in _queryToData.Keys)
             {
-                queryID = _queryID;
-
                 queryList = _queryToData[queryID];
                 secondsToday = 0;
                 lastQuery = null;
