@@ -32,8 +32,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
     public DataRow NewRow()
     {
-      var r = _data.NewRow();
-      return r;
+      return _data.NewRow();
     }
 
     public void AddRow(DataRow row)

@@ -33,8 +33,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         }
         public DataRow NewRow()
         {
-            DataRow result = _data.NewRow();
-            return result;
+            return _data.NewRow();
         }
         public void AddRow(DataRow row)
         {

@@ -339,8 +339,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.OnlineStat
             {
                 inputBuffer = table.Rows[0]["EventInfo"].ToString().TrimEnd();
             }
-            string hint = circleUnderMouse.GetHintText("inputbuffer", inputBuffer, fixWidth);
-            return hint;
+            return circleUnderMouse.GetHintText("inputbuffer", inputBuffer, fixWidth);
         }
 
         private void OnlineStatControl_MouseUp(object sender, MouseEventArgs e)
