@@ -282,25 +282,25 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             if (lDatabases.Count < Databases.Count)
                 result.Columns.Add(COLUMN_OTHERS, typeof(double));
 
-            string database1;
+            string columnName;
             int i;
             DataRow newRow;
             int j;
             double value;
             foreach (string database in Databases)
             {
-                database1 = database;
-                if (!lDatabases.Contains(database1))
-                    database1 = COLUMN_OTHERS;
+                columnName = database;
+                if (!lDatabases.Contains(columnName))
+                    columnName = COLUMN_OTHERS;
 
                 // add rows to DataTable and set values
                 i = 0;
-                for (int _i = 0; _i < _data.Rows.Count; _i++)
+                for (int rowIndex = 0; rowIndex < _data.Rows.Count; rowIndex++)
                 {
-                    DataRow queryStat = _data.Rows[_i];
+                    DataRow row = _data.Rows[rowIndex];
 
                     // add rows until last table row's DT is higher or equal to record's DT
-                    while (i < result.Rows.Count && (DateTime)result.Rows[i]["DT"] < (DateTime)queryStat["DT"])
+                    while (i < result.Rows.Count && (DateTime)result.Rows[i]["DT"] < (DateTime)row["DT"])
                         i++;
 
                     // if datetime is different, add row
@@ -308,16 +308,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     if (i >= result.Rows.Count)
                     {
                         newRow = result.NewRow();
-                        newRow["DT"] = (DateTime)queryStat["DT"];
+                        newRow["DT"] = (DateTime)row["DT"];
                         result.Rows.Add(newRow);
                         for (j = 1; j < newRow.Table.Columns.Count; j++)
                             newRow[j] = 0;
                         i = result.Rows.Count - 1;
                     }
-                    else if ((DateTime)result.Rows[i]["DT"] > (DateTime)queryStat["DT"])
+                    else if ((DateTime)result.Rows[i]["DT"] > (DateTime)row["DT"])
                     {
                         newRow = result.NewRow();
-                        newRow["DT"] = (DateTime)queryStat["DT"];
+                        newRow["DT"] = (DateTime)row["DT"];
                         result.Rows.InsertAt(newRow, i);
                         for (j = 1; j < newRow.Table.Columns.Count; j++)
                             newRow[j] = 0;
@@ -325,9 +325,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
                     // A NaN here makes the cell NaN, including an "Others" cell shared with other
                     // databases.
-                    value = (double)queryStat[database + dataField];
+                    value = (double)row[database + dataField];
 
-                    result.Rows[i][database1] = (double)result.Rows[i][database1] + value;
+                    result.Rows[i][columnName] = (double)result.Rows[i][columnName] + value;
 
                 }
 
@@ -351,11 +351,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                 databaseToResultValue[database] = 0;
             }
 
-            foreach (DataRow queryStat in _data.Rows)
+            foreach (DataRow row in _data.Rows)
             {
                 foreach (string database in Databases)
                 {
-                    databaseToResultValue[database] = databaseToResultValue[database] + (double)queryStat[database + dataField];
+                    databaseToResultValue[database] = databaseToResultValue[database] + (double)row[database + dataField];
                 }
             }
 

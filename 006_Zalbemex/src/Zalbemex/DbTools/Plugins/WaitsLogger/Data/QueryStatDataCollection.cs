@@ -207,22 +207,22 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             DataTable result = new DataTable();
             result.Columns.Add("DT", typeof(DateTime));
 
-            List<string> lDatabases = GetTopQueries(MaxTop);
+            List<string> lQueries = GetTopQueries(MaxTop);
 
             // For cache hits the top list is ranked by physical reads, so reversing puts the
             // queries with the fewest physical reads first.
             if (CurrentColumn == DataColumnNames.CacheHits)
-                lDatabases.Reverse();
+                lQueries.Reverse();
 
 
-            foreach (string database in lDatabases)
+            foreach (string queryid in lQueries)
             {
-                result.Columns.Add(database, typeof(double));
+                result.Columns.Add(queryid, typeof(double));
             }
-            if (lDatabases.Count < _queryToData.Keys.Count && CurrentColumn != DataColumnNames.CacheHits)
+            if (lQueries.Count < _queryToData.Keys.Count && CurrentColumn != DataColumnNames.CacheHits)
                 result.Columns.Add(COLUMN_OTHERS, typeof(double));
 
-            string database1;
+            string columnName;
             List<QueryStatData> queryDataList;
             int i;
             DataRow newRow;
@@ -231,15 +231,15 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
             foreach (string queryid in _queryToData.Keys)
             {
-                database1 = queryid;
-                if (!lDatabases.Contains(database1))
+                columnName = queryid;
+                if (!lQueries.Contains(columnName))
                 {
                     // Cache hit ratios cannot be summed meaningfully, so queries outside the top
                     // list are skipped instead of being folded into "Others".
                     if (CurrentColumn == DataColumnNames.CacheHits)
                         continue;
 
-                    database1 = COLUMN_OTHERS;
+                    columnName = COLUMN_OTHERS;
                 }
 
                 queryDataList = _queryToData[queryid];
@@ -278,7 +278,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
 
                     // Adding rather than assigning lets several queries in "Others" at the same
                     // time sum into one cell. A cache hit ratio replaces the cell's initial 1.
-                    result.Rows[i][database1] = CurrentColumn == DataColumnNames.CacheHits ? value : (double)result.Rows[i][database1] + value;
+                    result.Rows[i][columnName] = CurrentColumn == DataColumnNames.CacheHits ? value : (double)result.Rows[i][columnName] + value;
                 }
             }
 
