@@ -67,7 +67,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
       }
 
       var minValue=double.MaxValue;
-      int k=0;
+      int nonZeroCount=0;
       foreach (var d in _maxValues.Values)
       {
         if (double.IsNaN(d))
@@ -76,10 +76,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         {
           minValue = Math.Min(minValue, d);
           if (d > 0)
-            k++;
+            nonZeroCount++;
         }
       }
-      if (k < 2)
+      if (nonZeroCount < 2)
         return;
 
       // Sign rule: a positive value means the column was divided by it, a negative one means it

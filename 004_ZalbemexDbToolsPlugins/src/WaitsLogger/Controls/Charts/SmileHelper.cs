@@ -61,17 +61,17 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
           double smileHeight = valueToSmile.Tooltip.Length > 9 ? 26 : 12;
 
           // Centres the label on the pixel row of its value.
-          double labelHorizontalPosition = axisY.ValueToPixelPosition(valueToSmile.Value) - smileHeight / 2;
-          if (lastSmilePosition - labelHorizontalPosition < smileHeight)
-            labelHorizontalPosition = lastSmilePosition - smileHeight;
-          lastSmilePosition = labelHorizontalPosition;
+          double labelTop = axisY.ValueToPixelPosition(valueToSmile.Value) - smileHeight / 2;
+          if (lastSmilePosition - labelTop < smileHeight)
+            labelTop = lastSmilePosition - smileHeight;
+          lastSmilePosition = labelTop;
 
           // A label that would sit above 35 px ends the loop. The first entry is the exception: it
           // is pinned 8 px above the axis maximum.
-          if (labelHorizontalPosition < 35)
+          if (labelTop < 35)
           {
             if (i > 0) break;
-            labelHorizontalPosition = axisY.ValueToPixelPosition(axisY.Maximum) - 8;
+            labelTop = axisY.ValueToPixelPosition(axisY.Maximum) - 8;
             valueToSmile = chartControl.GetValueToSmiles()[0];
           }
 
@@ -80,7 +80,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
           smile.Text = valueToSmile.Tooltip;
           smile.Font = new Font(smile.Font.FontFamily, 7);
           smile.ForeColor = valueToSmile.Color;
-          smile.Location = new Point(0, (int)labelHorizontalPosition);
+          smile.Location = new Point(0, (int)labelTop);
           smile.Size = new Size(shiftX + 3, (int)smileHeight);
           smile.TabStop = false;
           smile.Visible = isVisible;
@@ -362,11 +362,11 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
         SetLinkText(graphCircle.linkLabel1, tbl.Rows[0]["Link"].ToString());
 
         var max2 = (double) tbl.Rows[1]["Value"];
-        var n3 = tbl.Rows[1]["NameHelp"].ToString();
+        var nameMax2 = tbl.Rows[1]["NameHelp"].ToString();
         // The second-largest kind is mentioned only above 30%.
         if (max2 > 30)
         {
-          graphCircle.label2.Text = "Also, your system is " + n3 + " intensive (" + max2.ToString("##.##") + "%)";
+          graphCircle.label2.Text = "Also, your system is " + nameMax2 + " intensive (" + max2.ToString("##.##") + "%)";
           SetLinkText(graphCircle.linkLabel2, tbl.Rows[1]["Link"].ToString());
 
           graphCircle.label2.Visible = true;
@@ -377,7 +377,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
         // the top kind nor already shown as the second line.
         if (locks > 0.1 && nameMax != "Lock")
         {
-          if (n3 != "Lock" || !graphCircle.label2.Visible)
+          if (nameMax2 != "Lock" || !graphCircle.label2.Visible)
           {
             graphCircle.label3.Text = "Lock waits have been also recorded in your system";
             SetLinkText(graphCircle.linkLabel3, "Next step: http://www.vendor.example/products/LocksDeadLocks.html");
