@@ -409,7 +409,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
             Rectangle chartRect = GetChartClientRect(this.chartRect);
             double xLogSys = (Math.Log10(mem) - xMin) / (double)(xMax - xMin) * chartRect.Width + chartRect.Left;
             double yLog = regressionB + xLogSys * regressionA;
-            double io = Math.Pow(10.0, (double)(yLog - chartRect.Top) * (yMin - yMax) / chartRect.Height + yMax);
+            double io = Math.Pow(10.0, (yLog - chartRect.Top) * (yMin - yMax) / chartRect.Height + yMax);
             return (float)io;
         }
 
