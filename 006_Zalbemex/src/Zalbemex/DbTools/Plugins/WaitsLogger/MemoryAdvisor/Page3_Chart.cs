@@ -362,8 +362,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
             // or 100, or above that to a multiple of 100.
             int percentStep = (maxPercent - minPercent) / Math.Max(1, rect.Height / 30);
 
-            if (percentStep <= PCT_DEFAULT) 
-                percentStep = PCT_DEFAULT;
+            if (percentStep <= 10) 
+                percentStep = 10;
             else if (percentStep <= 20) 
                 percentStep = 20;
             else if (percentStep <= 50) 
@@ -379,7 +379,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 int y = (int)(rect.Bottom - (float)(i - minPercent) / (float)(maxPercent - minPercent) * rect.Height);
                 hdc.DrawLine(pen, rect.Left, y, rect.Right, y);
                 string percent = i.ToString() + '%';
-                hdc.DrawString(percent, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, rect.Left - hdc.MeasureString(percent, FONT_TEXT).Width, y - PCT_DEFAULT);
+                hdc.DrawString(percent, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, rect.Left - hdc.MeasureString(percent, FONT_TEXT).Width, y - 10);
             }
 
             DrawAxisCaptionsRecommendations(hdc, rect);
@@ -494,7 +494,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 int y = ChartDataToScreen(y10, rect);
                 hdc.DrawLine(pen, rect.Left, y, rect.Right, y);
                 string miss = y10.ToString();
-                hdc.DrawString(miss, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, rect.Left - hdc.MeasureString(miss, FONT_TEXT).Width, y - PCT_DEFAULT);
+                hdc.DrawString(miss, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, rect.Left - hdc.MeasureString(miss, FONT_TEXT).Width, y - 10);
             }
 
             DrawAxisCaptionsLogarithmic(hdc, rect);
