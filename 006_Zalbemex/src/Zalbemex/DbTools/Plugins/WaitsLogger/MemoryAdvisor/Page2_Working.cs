@@ -187,9 +187,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
 							// type is checked before reading. The page count is multiplied by 8 to
 							// give KB for 8 KB pages, e.g. 1000 pages become 8000 KB.
 							if (reader.GetFieldType(2) == typeof(Int64))
-								mem = reader.GetInt64(2)*8;
+								mem = reader.GetInt64(2)*DataCommon.PAGE_SIZE;
 							else
-								mem = (long)reader.GetInt32(2)*8;
+								mem = (long)reader.GetInt32(2)*DataCommon.PAGE_SIZE;
 						}
 						reader.Close();
 					}
