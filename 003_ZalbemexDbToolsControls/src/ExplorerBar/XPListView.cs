@@ -74,7 +74,7 @@ namespace Zalbemex.DbTools.Controls.ExplorerBar
 			if (m.Msg == (int)WindowsMessage.WM_PRINT) {				
 				// Bit 2 is PRF_NONCLIENT. Without it the caller did not ask for the border, so
 				// nothing is drawn.
-				if ((m.LParam.ToInt32() & 2) == 2) // non-client area requested
+				if ((m.LParam.ToInt32() & (int)WmPrintFlags.PRF_NONCLIENT) == (int)WmPrintFlags.PRF_NONCLIENT) // non-client area requested
 				{
 					IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.Edit);
 					if (hTheme != IntPtr.Zero)  {						
