@@ -95,7 +95,7 @@ namespace Zalbemex.DbTools.Controls.DataGrid
             if (numCellValue != 0 && numMaxValue != 0 && numMaxValue >= numCellValue)
             {
               // For example, a value of 25 with a max of 100 in an 80 px cell gives a 20 px bar.
-              int length = (int)((double)(numCellValue / numMaxValue) * e.CellBounds.Width);
+              int length = (int)((numCellValue / numMaxValue) * e.CellBounds.Width);
               if (length > 0)
               {
 
