@@ -384,25 +384,21 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 		}
 		public bool PointInsideButton(Point p)
 		{
-			bool retVal = false;
 			// Hit-testing uses cell-relative coordinates: the last ButtonWidth pixels of the
 			// column width, excluding the right border pixel and the top 2 rows.
-			retVal = (p.X > this.Column.Width - this.Column.ButtonWidth &&
+			return (p.X > this.Column.Width - this.Column.ButtonWidth &&
 			  p.X < this.Column.Width - 1 &&
 			  p.Y > 1 &&
 			  p.Y < this.Size.Height);
-			return retVal;
 		}
 		public bool PointInsideExpandMark(Point p)
 		{
-			bool retVal = false;
 			// The expand mark is hit-tested on x from 2 to 13, inside the 16-pixel strip on the
 			// left.
-			retVal = (p.X > 1 &&
+			return (p.X > 1 &&
 			  p.X < 14 &&
 			  p.Y > 1 &&
 			  p.Y < this.Size.Height);
-			return retVal;
 		}
 		public void UpdateButtonState(System.Windows.Forms.ButtonState newButtonState, int rowIndex)
 		{

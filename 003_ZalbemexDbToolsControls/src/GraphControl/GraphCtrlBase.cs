@@ -45,9 +45,7 @@ namespace Zalbemex.DbTools.Controls.GraphControl
         /// </summary>
         public virtual Control CreateNodeControl(GraphNode node)
         {
-            Control c = new GraphNodeCtrlBase(node);            
-
-            return c;
+            return new GraphNodeCtrlBase(node);
         }    
 
         /// <summary>
