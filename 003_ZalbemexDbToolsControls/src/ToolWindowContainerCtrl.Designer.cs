@@ -116,7 +116,7 @@ namespace Zalbemex.DbTools.Controls
             this.Controls.Add(this.panel2);
             this.Name = "ToolWindowContainerCtrl";
             this.Size = new System.Drawing.Size(230, 386);
-            this.ParentChanged += new System.EventHandler(this.panel1_ParentChanged);
+            this.ParentChanged += new System.EventHandler(this.ToolWindowContainerCtrl_ParentChanged);
             this.toolStrip2.ResumeLayout(false);
             this.toolStrip2.PerformLayout();
             this.panel2.ResumeLayout(false);

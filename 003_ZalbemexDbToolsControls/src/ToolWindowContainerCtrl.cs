@@ -38,8 +38,8 @@ namespace Zalbemex.DbTools.Controls
                     {
                         auto.Visible = false;
                     }
-                    // SplitterPanel keeps the panel captured by panel1_ParentChanged, so it still
-                    // names the dock target after the control has been reparented.
+                    // SplitterPanel keeps the panel captured by ToolWindowContainerCtrl_ParentChanged, so
+                    // it still names the dock target after the control has been reparented.
                     if (SplitterPanel != null)
                     {
                         SplitContainer split = SplitterPanel.Parent as SplitContainer;
@@ -211,7 +211,7 @@ namespace Zalbemex.DbTools.Controls
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void panel1_ParentChanged(object sender, EventArgs e)
+        private void ToolWindowContainerCtrl_ParentChanged(object sender, EventArgs e)
         {
             if (this.Parent is SplitterPanel)
             {
