@@ -365,11 +365,11 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 		{
 			Point cursorPoint = Control.MousePosition;
 			Rectangle rectOfCellInDisplay = this.DataGridView.GetCellDisplayRectangle(this.ColumnIndex, this.RowIndex, true);
-			Point cursorPointInCell = this.DataGridView.PointToClient(cursorPoint);
+			Point cursorPointInGrid = this.DataGridView.PointToClient(cursorPoint);
 			// The cursor is tested relative to the cell, as PointInsideButton expects.
-			Point cursorPointInDisplay = new Point(cursorPointInCell.X - rectOfCellInDisplay.Left, cursorPointInCell.Y - rectOfCellInDisplay.Top);
+			Point cursorPointInCell = new Point(cursorPointInGrid.X - rectOfCellInDisplay.Left, cursorPointInGrid.Y - rectOfCellInDisplay.Top);
 			
-			if (PointInsideButton(cursorPointInDisplay))
+			if (PointInsideButton(cursorPointInCell))
 			{
 
 				return this.ButtonToolTip;
