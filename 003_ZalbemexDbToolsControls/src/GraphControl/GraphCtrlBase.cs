@@ -268,8 +268,8 @@ namespace Zalbemex.DbTools.Controls.GraphControl
 
             if (totalRc.Height > this.panelDraw.Height)
             {
-                this.vScrollBar1.Maximum = (totalRc.Height - this.panelDraw.Height) / SCROLL_COEFF_X + 1;
-                this.vScrollBar1.Value = -totalRc.Top / SCROLL_COEFF_X;
+                this.vScrollBar1.Maximum = (totalRc.Height - this.panelDraw.Height) / SCROLL_COEFF_Y + 1;
+                this.vScrollBar1.Value = -totalRc.Top / SCROLL_COEFF_Y;
                 this.vScrollBar1.LargeChange = this.vScrollBar1.Maximum / 10 + 1;          
             }
             else
