@@ -102,22 +102,22 @@ namespace Zalbemex.DbTools.Controls.DataGrid
                 e.PaintBackground(e.CellBounds, (e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected);
                 rectBorder.Width = length;
 
-                Rectangle rectangle2 = new Rectangle(e.CellBounds.Location, e.CellBounds.Size);
+                Rectangle gradientRect = new Rectangle(e.CellBounds.Location, e.CellBounds.Size);
                 // The gradient area is 1 px wider on each side than the bar, so the fade from
                 // highlight to back colour spans the bar.
-                rectangle2.Width = length + 2;
-                rectangle2.X -= 1;
+                gradientRect.Width = length + 2;
+                gradientRect.X -= 1;
 
-                Color color1 = e.CellStyle.BackColor;
+                Color backColor = e.CellStyle.BackColor;
                 if ((e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected)
                 {
-                  color1 = grid.DefaultCellStyle.SelectionBackColor;
+                  backColor = grid.DefaultCellStyle.SelectionBackColor;
                 }
-                LinearGradientBrush gradBrush1 = new LinearGradientBrush(rectangle2, GridHighlightColor, color1, LinearGradientMode.Horizontal);
+                LinearGradientBrush gradBrush = new LinearGradientBrush(gradientRect, GridHighlightColor, backColor, LinearGradientMode.Horizontal);
 
                 rectBorder.Width = length;
-                e.Graphics.FillRectangle(gradBrush1, rectBorder);
-                gradBrush1.Dispose();
+                e.Graphics.FillRectangle(gradBrush, rectBorder);
+                gradBrush.Dispose();
 
                 // With Handled set, the grid paints nothing more, so the border and content are
                 // drawn here over the bar.
