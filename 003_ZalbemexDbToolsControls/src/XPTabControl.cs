@@ -490,10 +490,10 @@ namespace Zalbemex.DbTools.Controls
             {
                 XPTabPage first = this.FirstVisibleTabPage;
                 int firstIndex = this.TabPages.IndexOf(first);
-                int fa = 0;
-                while (right > this.Width - toolBar1.Width + fa && firstIndex < TabPages.Count - 1)
+                int scrolledWidth = 0;
+                while (right > this.Width - toolBar1.Width + scrolledWidth && firstIndex < TabPages.Count - 1)
                 {
-                    fa += first.Width + DistBetweenMovablePages;
+                    scrolledWidth += first.Width + DistBetweenMovablePages;
                     firstIndex++;
                     first = this.TabPages[firstIndex];
                 }
