@@ -35,10 +35,10 @@ namespace Zalbemex.DbTools.Controls.WelcomePageRegionControl
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // r is the corner radius, h is the title height and rect is the bottom strip height.
+            // r is the corner radius, h is the title height and stripHeight is the bottom strip height.
             // For the default 371 by 353 size, the title bar spans y 0 to 38, which is h plus r,
             // and the top band runs down to y 98, which is h plus r plus 60.
-            int r = 15, h = 23, rect = 5;
+            int r = 15, h = 23, stripHeight = 5;
             // One is subtracted so that the 1-pixel border drawn on the right and bottom edges
             // stays inside the client area.
             int width = this.ClientRectangle.Width - 1;
@@ -69,15 +69,15 @@ namespace Zalbemex.DbTools.Controls.WelcomePageRegionControl
             gp2.AddArc(new Rectangle(0, h, r * 2, r * 2), 180, 90);
             gp2.AddLine(0, h + r, 0, r);
             //gp3: the bottom region shape
-            gp3.AddLine(width, height - r - rect, width, height - r);
+            gp3.AddLine(width, height - r - stripHeight, width, height - r);
             gp3.AddArc(new Rectangle(width - r * 2, height - r * 2, r * 2, r * 2), 0, 90);
             gp3.AddLine(width - r, height, r, height);
             gp3.AddArc(new Rectangle(0, height - r * 2, r * 2, r * 2), 90, 90);
-            gp3.AddLine(0, height - r, 0, height - r - rect);
-            gp3.AddArc(new Rectangle(0, height - r * 2 - rect, r * 2, r * 2), 90, 90);
-            gp3.AddLine(r, height - rect, width - r, height - rect);
-            // The result is a strip rect pixels tall that follows the rounded bottom corners.
-            gp3.AddArc(new Rectangle(width - r * 2, height - r * 2 - rect, r * 2, r * 2), 0, 90);
+            gp3.AddLine(0, height - r, 0, height - r - stripHeight);
+            gp3.AddArc(new Rectangle(0, height - r * 2 - stripHeight, r * 2, r * 2), 90, 90);
+            gp3.AddLine(r, height - stripHeight, width - r, height - stripHeight);
+            // The result is a strip stripHeight pixels tall that follows the rounded bottom corners.
+            gp3.AddArc(new Rectangle(width - r * 2, height - r * 2 - stripHeight, r * 2, r * 2), 0, 90);
             //gp4: the top-region shape
             gp4.AddArc(new Rectangle(width - r * 2, h, r * 2, r * 2), 270, 90);
             gp4.AddLine(width - r, h, r, h);
