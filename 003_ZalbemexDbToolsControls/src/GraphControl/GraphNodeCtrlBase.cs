@@ -65,9 +65,9 @@ namespace Zalbemex.DbTools.Controls.GraphControl
 
             // Positions are kept in parent client coordinates, because the control itself moves
             // during the drag and coordinates relative to it would shift with it.
-            Point p1 = this.PointToScreen(e.Location);
-            Point p2 = this.Parent.PointToClient(p1);
-            _startDraggingMousePosition = p2;
+            Point screenPoint = this.PointToScreen(e.Location);
+            Point parentPoint = this.Parent.PointToClient(screenPoint);
+            _startDraggingMousePosition = parentPoint;
             _startControlPos = this.Location; 
 
             // The chain is panelDraw, then the splitter panel, then splitContainer1, then
@@ -89,10 +89,10 @@ namespace Zalbemex.DbTools.Controls.GraphControl
             {
                 if (e.Button == MouseButtons.Left)
                 {
-                    Point p1 = this.PointToScreen(e.Location);
-                    Point p2 = this.Parent.PointToClient(p1);
-                    int diffX = p2.X - _startDraggingMousePosition.X;
-                    int diffY = p2.Y - _startDraggingMousePosition.Y;
+                    Point screenPoint = this.PointToScreen(e.Location);
+                    Point parentPoint = this.Parent.PointToClient(screenPoint);
+                    int diffX = parentPoint.X - _startDraggingMousePosition.X;
+                    int diffY = parentPoint.Y - _startDraggingMousePosition.Y;
 
                     // The position is the start position plus the total mouse offset rather than a
                     // sum of steps, so rounding cannot drift.
