@@ -50,9 +50,6 @@ namespace Zalbemex.DbTools.Controls.DataGrid
           if (rowIndex == grid.Rows.Count)
             break;
 
-          //Cache next row before we remove it
-          DataGridViewRow nextRow = grid.Rows[rowIndex];
-
           //Use value of next row to decide if we need to continue removing
           ICellWithButton nextRowGroupValueCell = grid.Rows[rowIndex].Cells[0] as ICellWithButton;
 

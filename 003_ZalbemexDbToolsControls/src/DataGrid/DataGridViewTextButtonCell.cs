@@ -189,9 +189,7 @@ namespace Zalbemex.DbTools.Controls.DataGrid
 						// 40 and text 30 give a margin of 5.
 						int xMargin = (this.Column.ButtonWidth - textSize.Width) / 2;
 						int yMargin = (cellBounds.Height - textSize.Height) / 2;
-						StringFormat formatter = new StringFormat();
 						graphics.DrawString(EffectiveButtonText, cellStyle.Font, SystemBrushes.ControlText, buttonRect.Left + xMargin, cellBounds.Top + yMargin);
-						formatter.Dispose();
 					}
 				}
 				if (_expandMark != CellExpandMark.None)
