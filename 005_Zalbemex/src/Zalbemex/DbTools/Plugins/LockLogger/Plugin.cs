@@ -1173,14 +1173,14 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         do
                         {
                             reader.Read();
-                            DateTime dt1 = Convert.ToDateTime(reader.ReadElementContentAsString("DT", ""), CultureInfo.InvariantCulture);
+                            DateTime date = Convert.ToDateTime(reader.ReadElementContentAsString("DT", ""), CultureInfo.InvariantCulture);
                             // Rows outside [minValue, maxValue) are skipped. ReadToFollowing then
                             // moves past the rest of the element's children to the next Lock.
-                            if (dt1 < minValue || dt1 >= maxValue)
+                            if (date < minValue || date >= maxValue)
                                 continue;
 
                             DataRow row = dt.NewRow();
-                            row["DT"] = dt1;
+                            row["DT"] = date;
                             row["slide"] = int.Parse(reader.ReadElementContentAsString("slide", ""));
                             int spid;
                             string val = reader.ReadElementContentAsString("spid", "");
@@ -1419,7 +1419,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
             {
                 ServerLockGraph g = ret[i];
                 string databaseName = String.Empty;
-                bool onlyOneDatabase = false;
+                bool severalDatabases = false;
 
                 // A lone node with no blocker that was not killed gets a SPID 0 "Lock is gone"
                 // partner, so the graph still shows a blocking pair.
@@ -1439,10 +1439,10 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                     {
                         if (databaseName.Length == 0)
                             databaseName = node.DatabaseName;
-                        // Despite its name, onlyOneDatabase becomes true when nodes are in
-                        // different databases. In that case the graph gets no DatabaseName.
+                        // severalDatabases becomes true when nodes are in different databases. In
+                        // that case the graph gets no DatabaseName.
                         if (node.DatabaseName != databaseName)
-                            onlyOneDatabase = true;
+                            severalDatabases = true;
                     }
                     
                     ServerLockGraphNode parentNode = node.BlockerNode;
@@ -1454,7 +1454,7 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                         g.Links.Add(link);
                     }
                 }
-                if (!onlyOneDatabase)
+                if (!severalDatabases)
                     g.DatabaseName = databaseName;
                 ResetNodePositions(g);
             }
