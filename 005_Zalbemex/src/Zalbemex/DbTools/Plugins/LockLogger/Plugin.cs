@@ -1494,8 +1494,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
 
             DataRow row = table.Rows[0];
             int slide = (int)row["slide"];
-            Slide newSlide = new Slide(slide);
-            Slide nextSlide = new Slide(slide);
+            Slide previousSlide = new Slide(slide);
+            Slide currentSlide = new Slide(slide);
 
             int i = 0;
             int parent = 1;
@@ -1507,31 +1507,31 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                 int spid = row.IsNull("spid") ? 0 : (int)row["spid"];
                 int blocked = row.IsNull("blocked") ? 0 : (int)row["blocked"];
 
-                if (!(nextSlide.id == slide))
+                if (!(currentSlide.id == slide))
                 {
-                    if (nextSlide.Contain(newSlide, delay))
+                    if (currentSlide.Contain(previousSlide, delay))
                     {
-                        // nextSlide's rows are the last nextSlide.data.Count rows before i, and
-                        // newSlide's rows sit directly before them, so this is the index of
-                        // newSlide's first row. Example: i=10, nextSlide 3 rows, newSlide 2 rows
-                        // gives 5, and rows 5 and 6 are removed.
-                        int firstRowIndex = i - nextSlide.data.Count - newSlide.data.Count;
-                        for (int k = 0; k < newSlide.data.Count; k++)
+                        // currentSlide's rows are the last currentSlide.data.Count rows before i,
+                        // and previousSlide's rows sit directly before them, so this is the index
+                        // of previousSlide's first row. Example: i=10, currentSlide 3 rows,
+                        // previousSlide 2 rows gives 5, and rows 5 and 6 are removed.
+                        int firstRowIndex = i - currentSlide.data.Count - previousSlide.data.Count;
+                        for (int k = 0; k < previousSlide.data.Count; k++)
                         {
-                            // Removing at the same index each time deletes the run of newSlide
+                            // Removing at the same index each time deletes the run of previousSlide
                             // rows one by one, because later rows shift down into that index.
                             table.Rows.RemoveAt(firstRowIndex);
                         }
                         parent--;
                         // Moves i back by the number of removed rows so that it still points at
-                        // the row that closed nextSlide.
-                        i -= newSlide.data.Count;
+                        // the row that closed currentSlide.
+                        i -= previousSlide.data.Count;
                     }
 
                     // The earlier slide of the next comparison is the slide just finished, whether
                     // or not the one before it was removed.
-                    newSlide = nextSlide;
-                    nextSlide = new Slide(slide);
+                    previousSlide = currentSlide;
+                    currentSlide = new Slide(slide);
 
                     parent++;
                 }
@@ -1539,16 +1539,16 @@ namespace Zalbemex.DbTools.Plugins.LockLogger
                 // Replaces NUL characters in lastwaittype with spaces and turns null into an empty
                 // string, so later Trim and "KILL" comparisons work on plain text.
                 row["lastwaittype"] = row.IsNull("lastwaittype") ? "" : ((string)row["lastwaittype"]).Replace((char)0, ' ');
-                nextSlide.data.Add(new SlideData(spid, blocked, (DateTime)row["DT"]));
+                currentSlide.data.Add(new SlideData(spid, blocked, (DateTime)row["DT"]));
 
                 i++;
             }
             // Without this check the last slide in the table would never be compared with the
             // slide before it.
-            if (nextSlide.Contain(newSlide, delay))
+            if (currentSlide.Contain(previousSlide, delay))
             {
-                int firstRowIndex = i - nextSlide.data.Count - newSlide.data.Count;
-                for (int k = 0; k < newSlide.data.Count; k++)
+                int firstRowIndex = i - currentSlide.data.Count - previousSlide.data.Count;
+                for (int k = 0; k < previousSlide.data.Count; k++)
                 {
                     table.Rows.RemoveAt(firstRowIndex);
                 }
