@@ -226,17 +226,17 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
                 {
                     // The DeadlockGraphNode constructor is given the graph; these nodes are read
                     // back through GetNodes below rather than added here.
-                    DeadlockGraphNode datatbleRow = new DeadlockGraphNode(graph);
+                    DeadlockGraphNode node = new DeadlockGraphNode(graph);
                     for (int k = indexList[i]; k < indexList[i + 1]; k++)
                     {
-                        datatbleRow.TextData.Add(lines[k]);
+                        node.TextData.Add(lines[k]);
                     }
                 }
 
-                DeadlockGraphNode victimRow = new DeadlockGraphNode(graph);
+                DeadlockGraphNode lastNode = new DeadlockGraphNode(graph);
                 for (int i = indexList[indexList.Count - 1]; i < victimIndex; i++)
                 {
-                    victimRow.TextData.Add(lines[i]);
+                    lastNode.TextData.Add(lines[i]);
                 }
             }
 
@@ -262,8 +262,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
             {
                 if (nodeRowList[i].BlockerNode == null)
                 {
-                    DeadlockGraphNode row = new DeadlockGraphNode(graph);
-                    row.SPID = nodeRowList[i].BlockerSpid;
+                    DeadlockGraphNode blockerNode = new DeadlockGraphNode(graph);
+                    blockerNode.SPID = nodeRowList[i].BlockerSpid;
                 }
             }
 
@@ -357,23 +357,23 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.DeadlockGraphBuilder
         private string GetNextValue(string str, string name, int startPos)
         {
             string tmpName = name + ":";
-            int spidPos = str.IndexOf(tmpName, startPos);
-            if (spidPos > -1)
+            int valuePos = str.IndexOf(tmpName, startPos);
+            if (valuePos > -1)
             {
-                spidPos += tmpName.Length;
-                while (spidPos < str.Length && str[spidPos] == ' ')
+                valuePos += tmpName.Length;
+                while (valuePos < str.Length && str[valuePos] == ' ')
                 {
-                    spidPos++;
+                    valuePos++;
                 }
-                if (spidPos >= str.Length - 1)
+                if (valuePos >= str.Length - 1)
                 {
                     return string.Empty;
                 }
 
-                int spidEndPos = str.IndexOf(" ", spidPos + 1);
-                if (spidEndPos > -1)
+                int valueEndPos = str.IndexOf(" ", valuePos + 1);
+                if (valueEndPos > -1)
                 {
-                    return str.Substring(spidPos, spidEndPos - spidPos).Trim();
+                    return str.Substring(valuePos, valueEndPos - valuePos).Trim();
                 }
             }
             return string.Empty;
