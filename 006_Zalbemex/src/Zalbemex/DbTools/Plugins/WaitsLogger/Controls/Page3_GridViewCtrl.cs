@@ -1259,26 +1259,26 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 		private void RefreshGraph_Databases(Chart chart)
 		{
 			GraphDatabases mc = _currentGraphControl as GraphDatabases;
-			string path = string.Empty;
+			string columnSuffix = string.Empty;
 			switch (mc.DataField)
 			{
 				case GraphDatabases.DataFieldType.CPU:
-					path = "_CPU";
+					columnSuffix = "_CPU";
 					break;
 				case GraphDatabases.DataFieldType.PhReads:
-					path = "_PhReads";
+					columnSuffix = "_PhReads";
 					break;
 				case GraphDatabases.DataFieldType.PhWrites:
-					path = "_PhWrites";
+					columnSuffix = "_PhWrites";
 					break;
 				case GraphDatabases.DataFieldType.WaitReads:
-					path = "_WaitReads";
+					columnSuffix = "_WaitReads";
 					break;
 				case GraphDatabases.DataFieldType.WaitWrites:
-					path = "_WaitWrites";
+					columnSuffix = "_WaitWrites";
 					break;
 				case GraphDatabases.DataFieldType.WaitRW:
-					path = "_WaitRW";
+					columnSuffix = "_WaitRW";
 					break;
 			}
 
@@ -1314,7 +1314,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls
 
 			chart.Series.Clear();
 			Series s;
-			DataView dv = _currentGraphDataByDb.GetGraphData(path);
+			DataView dv = _currentGraphDataByDb.GetGraphData(columnSuffix);
 			foreach (DataColumn dc in dv.Table.Columns)
 			{
 				if (dc.ColumnName == "DT")
