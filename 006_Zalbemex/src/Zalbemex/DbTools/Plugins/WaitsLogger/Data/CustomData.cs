@@ -195,9 +195,9 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         private bool CalculateCounters_Difference(int i, string colId)
         {
             // The cast needs a double in the cell. Rows built by NewRow hold NaN, not DBNull.
-            double prevRow = (double)_data.Rows[i - 1][colId];
-            double currentRow = (double)_data.Rows[i][colId];
-            if (double.IsNaN(prevRow) || double.IsNaN(currentRow))
+            double prevValue = (double)_data.Rows[i - 1][colId];
+            double currentValue = (double)_data.Rows[i][colId];
+            if (double.IsNaN(prevValue) || double.IsNaN(currentValue))
             {
                 // If either side is missing there is no difference. The newest row gets 0, and
                 // every other row gets NaN.
@@ -207,16 +207,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
                     _data.Rows[i][colId] = double.NaN;
                 return true;
             }
-            currentRow -= prevRow;
+            currentValue -= prevValue;
             // A drop means the cumulative value went backwards, for example after a reset. The
             // whole sample row is discarded instead of storing a negative delta. The caller then
             // moves on to i-1, which now compares with the row before the removed one.
-            if (currentRow < 0)
+            if (currentValue < 0)
             {
                 _data.Rows.RemoveAt(i);
                 return false;
             }
-            _data.Rows[i][colId] = currentRow;
+            _data.Rows[i][colId] = currentValue;
             return true;
         }
 
