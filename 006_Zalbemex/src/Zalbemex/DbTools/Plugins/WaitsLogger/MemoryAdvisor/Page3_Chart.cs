@@ -326,8 +326,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
             Point[] pts = new Point[rect.Width - 1];
             for (int i = rect.Left + 1; i < rect.Right; i += 3)
             {
-                float memBytes = (float)(i - rect.Left)/(float)(rect.Width)*(memMax - memMin) + memMin;
-                float ioLevel = GetIOLevel(memBytes); 
+                float memKB = (float)(i - rect.Left)/(float)(rect.Width)*(memMax - memMin) + memMin;
+                float ioLevel = GetIOLevel(memKB); 
                 float iolevelPCT = ioLevel / ioNow * 100.0f;
                 int y = (int)(rect.Bottom - ((float)(iolevelPCT - percentMin) / (float)(percentMax - percentMin)) * rect.Height);
                 // Clamps y because the predicted curve can go far off scale, and that would
@@ -354,8 +354,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 int x = (int)(((float)(i - memMin) / (float)(memMax - memMin)) * rect.Width + rect.Left);
                 hdc.DrawLine(pen, x, rect.Top, x, rect.Bottom);
                 if (i == memMin) continue;
-                string memMB = (i / 1024 / 1024).ToString();
-                hdc.DrawString(memMB, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, x - hdc.MeasureString(memMB, FONT_TEXT).Width / 2, rect.Bottom);
+                string memGB = (i / 1024 / 1024).ToString();
+                hdc.DrawString(memGB, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, x - hdc.MeasureString(memGB, FONT_TEXT).Width / 2, rect.Bottom);
             }
 
             // Roughly one percent label per 30 pixels (at least one label), snapped up to 10, 20, 50
@@ -483,8 +483,8 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.MemoryAdvisor
                 hdc.DrawLine(pen, x, rect.Top, x, rect.Bottom);
                 if (i == xMin) continue;
                 // Axis labels divide the decade value by 1000.
-                string memKB = (x10 / 1000).ToString();
-                hdc.DrawString(memKB, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, x - hdc.MeasureString(memKB, FONT_TEXT).Width / 2, rect.Bottom);
+                string memMB = (x10 / 1000).ToString();
+                hdc.DrawString(memMB, FONT_TEXT, chartColors.BRUSH_TEXT_LEGEND, x - hdc.MeasureString(memMB, FONT_TEXT).Width / 2, rect.Bottom);
             }
 
             pen = new Pen(new HatchBrush(HatchStyle.LightVertical, chartColors.COLOR_GRID, chartColors.COLOR_BACKGROUND));
