@@ -344,18 +344,18 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
                 graphCircle.linkLabel1.Visible = true;
 
                 double maxValue = (double)dtNew.Rows[0]["Value"];
-                string maxValueStr = dtNew.Rows[0]["NameHelp"].ToString();
-                graphCircle.label1.Text = "Your system is " + maxValueStr + " intensive (" +
+                string nameMax = dtNew.Rows[0]["NameHelp"].ToString();
+                graphCircle.label1.Text = "Your system is " + nameMax + " intensive (" +
                     maxValue.ToString("##.##") + "%)";
                 SetLinkText(graphCircle.linkLabel1, dtNew.Rows[0]["Link"].ToString());
 
                 System.Data.DataRow dr2 = dtNew.Rows[1];
                 double maxValue2 = (double)dr2["Value"];
-                string maxValueStr2 = dr2["NameHelp"].ToString();
+                string nameMax2 = dr2["NameHelp"].ToString();
                 // A second load is reported only when its share exceeds 30%.
                 if (maxValue2 > 30)
                 {
-                    graphCircle.label2.Text = "Also, your system is " + maxValueStr2 + " intensive (" +
+                    graphCircle.label2.Text = "Also, your system is " + nameMax2 + " intensive (" +
                         maxValue2.ToString("##.##") + "%)";
                     SetLinkText(graphCircle.linkLabel2, dr2["Link"].ToString());
 
@@ -364,7 +364,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Controls.Charts
                 }
                 // The lock hint appears when locks exceed 0.1% and are not already named by label1
                 // or a visible label2.
-                if (locks > 0.1 && maxValueStr != "Lock" && (maxValueStr2 != "Lock" || !graphCircle.label2.Visible))
+                if (locks > 0.1 && nameMax != "Lock" && (nameMax2 != "Lock" || !graphCircle.label2.Visible))
                 {
                     graphCircle.label3.Text = "Lock waits have been also recorded in your system";
                     SetLinkText(graphCircle.linkLabel3, "Next step: http://www.tuning-guides.example/products/LocksDeadLocks.html");
