@@ -1125,16 +1125,16 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger
         /// </summary>
         string GetQueryIdByReader(IDataReader reader)
         {
-            object sql = reader.GetValue(reader.GetOrdinal("sql_handle"));
-            object plan = reader.GetValue(reader.GetOrdinal("plan_handle"));
+            object sqlHandle = reader.GetValue(reader.GetOrdinal("sql_handle"));
+            object planHandle = reader.GetValue(reader.GetOrdinal("plan_handle"));
 
             StringBuilder sb = new StringBuilder();
-            foreach (byte ch in (byte[])sql)
+            foreach (byte ch in (byte[])sqlHandle)
             {
                 sb.AppendFormat("{0:X2}", ch);
             }
             sb.Append('|');
-            foreach (byte ch in (byte[])plan)
+            foreach (byte ch in (byte[])planHandle)
             {
                 sb.AppendFormat("{0:X2}", ch);
             }
