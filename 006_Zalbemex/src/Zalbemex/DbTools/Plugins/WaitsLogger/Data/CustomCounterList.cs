@@ -176,10 +176,10 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
         /// <summary>
         /// Import counter from file.
         /// </summary>
-        /// <param name="_plugin">Waits lofger plugin.</param>
+        /// <param name="plugin">Waits lofger plugin.</param>
         /// <param name="fileName">File to import.</param>
         /// <returns>Created counter.</returns>
-        internal CustomCounter ImportCounterFromFile(Plugin _plugin, string fileName)
+        internal CustomCounter ImportCounterFromFile(Plugin plugin, string fileName)
         {
             XmlDocument doc = new XmlDocument();
             // With no resolver, external DTDs and entities are not fetched while loading.
@@ -190,7 +190,7 @@ namespace Zalbemex.DbTools.Plugins.WaitsLogger.Data
             XmlElement node = doc["IOPackage"]["Counters"]["Counter"];
 
             // Create new counter
-            CustomCounter counter = AddCounter(_plugin);
+            CustomCounter counter = AddCounter(plugin);
 
             // Name
             counter.Name = node["Name"].InnerText;
