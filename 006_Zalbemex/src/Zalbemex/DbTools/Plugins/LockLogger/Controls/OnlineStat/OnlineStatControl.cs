@@ -369,10 +369,8 @@ namespace Zalbemex.DbTools.Plugins.LockLogger.Controls.OnlineStat
         {
             Font font = new Font(FontFamily.GenericMonospace, 9f);
             e.DrawBackground();
-            Graphics graphics = e.Graphics;
-            string text = e.ToolTipText;
             // Strips the 'W' padding added only to size the tooltip.
-            graphics.DrawString(text.TrimEnd('W'), font, Brushes.Black, (RectangleF)e.Bounds);
+            e.Graphics.DrawString(e.ToolTipText.TrimEnd('W'), font, Brushes.Black, (RectangleF)e.Bounds);
         }
 
         internal Color GradientBackColor
